@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ObjectByLevel : MonoBehaviour
+{
+    public int startLevelNumber;
+
+    private void Start()
+    {
+        if (startLevelNumber > (int)GameManager.Instance.levelNumber)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// Member names match shader property names exactly, so they are used as text and must not be
+/// renamed.
+/// </summary>
+public enum RFX4_ShaderProperties
+{
+    _TintColor,
+    _Cutoff,
+    _Color,
+    _EmissionColor,
+    _MaskPow,
+    _Cutout,
+    _Speed,
+    _BumpAmt
+}
+
+public enum RFX4_TextureShaderProperties
+{
+    _MainTex,
+    _DistortTex,
+    _Mask,
+    _Cutout,
+    _CutoutTex,
+    _Bump,
+    _BumpTex,
+    _EmissionTex
+}

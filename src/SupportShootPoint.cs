@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no fields or methods; it only exists as an attachable component.
+/// </summary>
+public class SupportShootPoint : MonoBehaviour
+{
+	
+}
