@@ -278,7 +278,7 @@ public class ArrowToTarget : MonoBehaviour
         {
             float d = Vector3.Distance(_selfTrans.position, mob._selfTrans.position);
             if (mob.isActiveAndEnabled)            
-                if (mob.nameMob == quest.mobType || quest.mobType == GlobalManager.MobType.Zombie)
+                if (mob.nameMob == quest.mobType || quest.mobType == GlobalManager.MobsType.Default)
                     if (d < dist && !mob.isDie)
                     {
                         dist = d;

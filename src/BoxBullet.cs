@@ -11,7 +11,7 @@ public class BoxBullet : Bonus
 
     protected override void AddBonusToPlayer(Collider coll)
     {
-        if (type == Item.BulletType.Light)
+        if (type == Item.BulletType.StandartBullet)
         {
             coll.SendMessage("AddBulletAmmo", count, SendMessageOptions.DontRequireReceiver);
         }

@@ -38,6 +38,7 @@ public class GameManager : MonoBehaviour
 	float energyRecoveryTime;
 
 	public enum Direction {None, Forward, Backward, Left, Right };
+	public enum UISoundType { Notification_Quest = 8 }
 
 	public ObscuredInt levelNumber = 1;
 	public bool resetPrefs = true;

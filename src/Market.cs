@@ -300,7 +300,7 @@ public class Market : MonoBehaviour {
     //Кнопка продажи предмета.
     public void SellPush() {
         // Only unlocked player cells that hold an item can be sold; one unit goes per press.
-        if(activeCell != null && activeCell.category == Category.Player && activeCell.item != null && activeCell.levelNumber <= GameManager.Instance.levelNumber) {
+        if(activeCell != null && activeCell.category == Category.Item && activeCell.item != null && activeCell.levelNumber <= GameManager.Instance.levelNumber) {
             GameManager.Instance.PlaySound(LevelController.Instance.audioSrc, LevelController.Instance.UISounds[4],false);
 
             string[] s = ObscuredPrefs.GetString(activeCell.gameObject.name).Split('_');

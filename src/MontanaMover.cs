@@ -37,8 +37,8 @@ public class MontanaMover : MonoBehaviour
 	void QuestEnd(object obj)
 	{
 		MyQuest _currQuest = obj as MyQuest;
-		// Only talk quests start the walk; other quest types are ignored.
-		if(_currQuest.questType == MyQuest.Type.TALK)
+		// Only the GoToPoint step (reaching the guide, whose dialogue is the talk) starts the walk; others are ignored.
+		if(_currQuest.questType == GlobalManager.QuestType.GoToPoint)
 		{
             if(LevelController.Instance.IsTutorial())
             {

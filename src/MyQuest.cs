@@ -93,7 +93,7 @@ public class MyQuest : MonoBehaviour
                 LevelController.Instance.timerText.gameObject.SetActive(false);
                 LevelController.Instance.countItems.gameObject.SetActive(false);
                 LevelController.Instance.survivorText.gameObject.SetActive(false);
-            if ((questType == GlobalManager.QuestType.KillType || questType == GlobalManager.QuestType.KillMobName) &&
+            if ((questType == GlobalManager.QuestType.KillMobType || questType == GlobalManager.QuestType.KillMobName) &&
                     !LevelController.Instance.countZombie.gameObject.activeSelf)
             {
                 LevelController.Instance.countZombie.gameObject.SetActive(true);
@@ -285,18 +285,18 @@ public class MyQuest : MonoBehaviour
     }
     void MobsDie(object obj)
     {
-        if (questType == GlobalManager.QuestType.KillMobName || questType == GlobalManager.QuestType.KillType)
+        if (questType == GlobalManager.QuestType.KillMobName || questType == GlobalManager.QuestType.KillMobType)
         {
             if (isStart)
             {
                 if (!isComplete)
                 {
                     ZombieMover zm = obj as ZombieMover;
-                    if (questType == GlobalManager.QuestType.KillType)
+                    if (questType == GlobalManager.QuestType.KillMobType)
                     {
-                        // MobsType.Any counts every mob death. Example: count 5 and five matching
+                        // MobsType.Default counts every mob death. Example: count 5 and five matching
                         // kills completes on the fifth.
-                        if (zm.nameMob == mobType || mobType == GlobalManager.MobsType.Any)
+                        if (zm.nameMob == mobType || mobType == GlobalManager.MobsType.Default)
                         {
                             countDone++;
                         }

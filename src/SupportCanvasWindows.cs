@@ -210,7 +210,7 @@ public class SupportCanvasWindows : MonoBehaviour
 			index++;
 		}
 
-		if (LevelController.Instance.gameMode != GlobalManager.GameMode.Simple && index < winTexts.Length)//Если мы играем в режиме квеста, то отрисовываем галочку на выполнение.
+		if (LevelController.Instance.gameMode != GameMode.None && index < winTexts.Length)//Если мы играем в режиме квеста, то отрисовываем галочку на выполнение.
 		{
 			winTexts[index].text = Localization.Get("game_mode_quest");
 			winTexts [index].gameObject.SetActive (true);

@@ -115,7 +115,7 @@ public class Survivor : MonoBehaviour {
 			movePosition = leader.position;
 			transform.LookAt(new Vector3(leader.position.x, transform.position.y, leader.position.z));
 			StartCoroutine(StartDestination());
-			NotificationCenter.postNotification("Нашли выжившего");
+			NotificationCenter.postNotification("Нашли выжившего", this);
 
 			if(weapon != null)
 			{

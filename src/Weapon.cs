@@ -42,7 +42,7 @@ public class Weapon : MonoBehaviour
 
         owner = transform.root.gameObject;
 
-        if (item.bulletType == Item.BulletType.HitScan)
+        if (item.bulletType == Item.BulletType.StandartBullet)
         {
             // Five pooled trails for each pellet of a burst, so trails can overlap across several
             // shots before they are reused.

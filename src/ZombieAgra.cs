@@ -41,7 +41,7 @@ public class ZombieAgra : MonoBehaviour {
                 zombieMover.StopCoroutine(zombieMover._coroutine);
                 zombieMover.StartMoveToPlayer();
             }
-            else if(zombieMover.startIdleAnim != ZombieMover.IdleAnims.NONE)
+            else if(zombieMover.startIdleAnim != GlobalManager.ZombieStartIdleAnimId.None)
             {
                 // Restores normal speed to a zombie paused in an idle animation.
                 zombieMover._anim.speed = 1f;
