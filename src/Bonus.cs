@@ -11,7 +11,7 @@ public class Bonus : MonoBehaviour
     {
         if (coll.tag == "Player")
         {
-            Destroy(gameObject);
+            AddBonusToPlayer(coll);
         }
     }
 

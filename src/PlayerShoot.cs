@@ -40,6 +40,7 @@ public class PlayerShoot : MonoBehaviour
 		// Passing 0 reloads the saved count and refreshes the ammo label without spending
 		// anything.
 		SetBullet(0);
+		AddGrenadeAmmo(0);
 		
 		_selfTrans = transform;
 		_playerMove = GetComponent<PlayerMove>();
@@ -264,10 +265,38 @@ public class PlayerShoot : MonoBehaviour
 	
 	public void AddBulletAmmo(int count)
 	{
+		SetBullet(-count);
 	}
 
+	/// <summary>
+	/// Adds to the "Grenade_N" stack in the 12 inventory slots (the first free slot when there is
+	/// none); 0 only refreshes the label.
+	/// </summary>
 	public void AddGrenadeAmmo(int count)
 	{
+		int slot = -1, free = -1, have = 0;
+		for(int i=0;i<12;i++)
+		{
+			if(!ObscuredPrefs.HasKey("item"+i))
+			{
+				if(free < 0) free = i;
+				continue;
+			}
+			string[] m_data = ObscuredPrefs.GetString("item"+i).Split(new char[]{'_'});
+			if(m_data[0] == "Grenade")
+			{
+				slot = i;
+				have = int.Parse(m_data[1]);
+			}
+		}
+		if(slot < 0) slot = free;
+		if(count > 0 && slot >= 0)
+		{
+			have += count;
+			ObscuredPrefs.SetString("item"+slot, "Grenade_"+have);
+			ObscuredPrefs.Save();
+		}
+		countGrenade.text = have.ToString();
 	}
 	
 	/// <summary>
