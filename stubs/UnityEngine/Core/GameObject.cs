@@ -116,10 +116,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        // The object called on is always searched (its window may still be hidden); below it, inactive
+        // children are skipped unless includeInactive.
         static void Collect<T>(GameObject go, bool includeInactive, List<T> found, bool first)
         {
-            if (!includeInactive && !go.activeInHierarchy)
-                return;
             foreach (Component c in go._components)
             {
                 if (c is T t)
@@ -131,6 +131,8 @@ namespace UnityEngine
             }
             foreach (Transform child in go._transform._children)
             {
+                if (!includeInactive && !child._go._activeSelf)
+                    continue;
                 Collect(child._go, includeInactive, found, first);
                 if (first && found.Count > 0)
                     return;
