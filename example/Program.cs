@@ -161,7 +161,7 @@ public static class Program
     }
 
     // By name or path ("Windows/ShopWindow/CloseButton"): an active object first, else an inactive one.
-    static GameObject Find(string name)
+    public static GameObject Find(string name)
     {
         GameObject go = GameObject.Find(name);
         if (go != null)

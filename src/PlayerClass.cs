@@ -108,15 +108,17 @@ public class PlayerClass : MonoBehaviour
 			return;
 
 		health = health - (int)data["Damage"];
-		if (health <= 0)
-		{
+		if (health < 0)
 			health = 0;
+		UpdateHealthBar();
+
+		if (health == 0)
+		{
 			isDie = true;
 			animator.SetTrigger("Death");
 			NotificationCenter.postNotification("Игрок умер", this);
 			LevelController.Instance.OnLoose();
 		}
-		UpdateHealthBar();
 	}
 
 	/// <summary>
