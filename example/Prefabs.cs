@@ -93,7 +93,7 @@ public static class Prefabs
     {
         ("Pistol", 0, 1), ("Bat", 0, 1), ("Shotgun", 2, 1), ("Rifle", 3, 1), ("RocketLauncher", 3, 1), ("PlasmaGun", 4, 1),
         ("Helmet", 0, 1), ("Jacket", 1, 1), ("Pants", 1, 1), ("Boots", 0, 1), ("Bullet", 0, 50), ("FirstAidKit", 0, 1),
-        ("FirstAidKitBig", 2, 1), ("Grenade", 1, 1), ("Drink", 0, 1), ("Defibrillator", 0, 1), ("LootBox", 1, 1)
+        ("FirstAidKitBig", 2, 1), ("Grenade", 1, 1), ("Drink", 0, 1), ("Defibrillator", 0, 1)
     };
 
     public static GameObject[] impactEffects;
@@ -133,7 +133,7 @@ public static class Prefabs
         Item shotgun = Gun("Shotgun", 300, 0, 1, 1, Item.BulletType.StandartBullet, GlobalManager.AnimActionId.RiffleIdle, GlobalManager.AnimActionId.RiffleAttack);
         shotgun.burstBulletCount = 5;
         shotgun.range = 12;
-        Item rifle = Gun("Rifle", 0, 20, 2, 8, Item.BulletType.StandartBullet, GlobalManager.AnimActionId.RiffleIdle, GlobalManager.AnimActionId.RiffleAttack);
+        Item rifle = Gun("Rifle", 400, 20, 2, 8, Item.BulletType.StandartBullet, GlobalManager.AnimActionId.RiffleIdle, GlobalManager.AnimActionId.RiffleAttack);
         rifle.spreadAngle = 6;
         rifle.shootingThrough = true;
         Item rockets = Gun("RocketLauncher", 500, 0, 5, 1, Item.BulletType.Rocket, GlobalManager.AnimActionId.RiffleIdle, GlobalManager.AnimActionId.RiffleAttack);
@@ -327,6 +327,11 @@ public static class Prefabs
         spitter.sndShoot = Make.Clip("Spit");
         bomber = Zombie(Engine.Prefab("ZombieFat"), GlobalManager.MobsType.ZombieFat, 400, 3f, 30);
         bomber.isKamikadze = true;
+        // Its fuse: a trigger on the body itself, so touching the player reaches ZombieMover.OnTriggerEnter.
+        SphereCollider fuse = bomber.gameObject.AddComponent<SphereCollider>();
+        fuse.isTrigger = true;
+        fuse.center = new Vector3(0, 1, 0);
+        fuse.radius = 0.6f;
         bomber.explosionPrefab = explosion;
         bomber.sndExplosion = Make.Clip("ZombieExplosion");
     }

@@ -16,7 +16,7 @@ public static class Program
 {
     const float Frame = 1f / 30f;
     const string Help = "commands: wait SECONDS | key KEY | hold KEY | release KEY | axis NAME VALUE | click OBJECT | "
-        + "call OBJECT METHOD [ARG] | type OBJECT TEXT | goto OBJECT | show [OBJECT] | prefs | net on|off | quit";
+        + "call OBJECT METHOD [ARG] | type OBJECT TEXT | goto OBJECT | show [OBJECT] | prefs | net on|off | tutorial new|scripted | quit";
 
     static string saveFolder;
     static string scene = "";
@@ -135,6 +135,11 @@ public static class Program
             case "net":
                 InternetReachabilityVerifier.Instance.status = rest == "off"
                     ? InternetReachabilityVerifier.Status.Offline : InternetReachabilityVerifier.Status.NetVerified;
+                break;
+            case "tutorial":
+                // Which script the Tutorial scene holds from its next load on: the game's TutorialNew or the
+                // older scripted Tutorial, which nothing in the scripts loads.
+                SceneManager.RegisterScene("Tutorial", rest == "scripted" ? Scenes.ScriptedTutorial : Scenes.Tutorial);
                 break;
             default:
                 Console.WriteLine(Help);
@@ -325,7 +330,7 @@ public static class Program
 
     static string Describe(Component c)
     {
-        string off = c is Behaviour b && !b.enabled ? " (off)" : "";
+        string off = (c is Behaviour b && !b.enabled) || (c is Renderer r && !r.enabled) ? " (off)" : "";
         switch (c)
         {
             case Transform _:
@@ -340,6 +345,9 @@ public static class Program
                 return "InputField \"" + f.text + "\"";
             case ItemCell cell:
                 return "ItemCell " + cell.category + (cell.item != null ? " " + cell.item.name + " x" + cell.item.GetCount() : "");
+            case ArrowToTarget arrow:
+                // Where the arrow points, as the player would see it turn.
+                return "ArrowToTarget" + (arrow._target != null ? " -> " + arrow._target.name : "") + off;
             default:
                 return c.GetType().Name + off;
         }

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public static class Scenes
 {
-    public const int levels = 3, farms = 2;
+    public const int levels = 3, farms = 3;
 
     public static GlobalManager.QuestName LevelQuest(int n) { return GlobalManager.QuestName.quest1 + (n - 1); }
     public static GlobalManager.QuestName FarmQuest(int n) { return GlobalManager.QuestName.farm1 + (n - 1); }
@@ -18,6 +18,7 @@ public static class Scenes
         SceneManager.RegisterScene("LoadedScene", Loading);
         SceneManager.RegisterScene("Tutorial", Tutorial);
         SceneManager.RegisterScene("Camp", Camp);
+        SceneManager.RegisterScene("ExploTest", ExploDemo);
         for (int n = 1; n <= levels; n++)
         {
             int level = n;
@@ -39,6 +40,7 @@ public static class Scenes
         gm.AddComponent<GameManager>();
         gm.AddComponent<QuestData>().quest = Quests();
         gm.AddComponent<AdNetworkControl>();
+        gm.AddComponent<DoOnMainThread>();
         Make.Go("GlobalManager").AddComponent<GlobalManager>();
 
         GameObject canvas = Make.Go("StartCanvas");
@@ -174,7 +176,7 @@ public static class Scenes
 
     // ---- Tutorial ----
 
-    static void Tutorial()
+    public static void Tutorial()
     {
         // First, so its Awake resets the starting inventory before the UI loads it.
         TutorialNew tutor = Make.Go("Tutorial").AddComponent<TutorialNew>();
@@ -206,7 +208,7 @@ public static class Scenes
         DialogTrigger("FinalDialog", 0, 28, true, "tut_camp_ahead");
     }
 
-    static void DialogTrigger(string name, float x, float z, bool final, string text)
+    static GameObject DialogTrigger(string name, float x, float z, bool final, string text)
     {
         GameObject go = Make.Go(name, null, x, 0, z);
         Make.Trigger<BoxCollider>(go, 3);
@@ -214,6 +216,42 @@ public static class Scenes
         d.description = new[] { text };
         d.sprites = new[] { Make.Sprite("Player") };
         d.finalDialog = final;
+        return go;
+    }
+
+    // The older scripted tutorial (Tutorial.cs), which nothing in the scripts loads: the host's command
+    // `tutorial scripted` puts it in the Tutorial scene instead of TutorialNew. After the first kill its camera
+    // shows the road, a wreck and the camp; the radio and the call from the camp are dialog triggers, each of
+    // which moves it on a step; at the radio the camera turns to a horde and the player is wounded.
+    public static void ScriptedTutorial()
+    {
+        Tutorial tutor = Make.Go("Tutorial").AddComponent<Tutorial>();
+        Ui ui = Ui.Build(0);
+        MainCamera(0, 0);
+        Player(ui, 0, 0);
+
+        ZombieMover zombie = Prefabs.Zombie(Make.Go("FirstZombie", null, 0, 0, 9), GlobalManager.MobsType.Zombie1, 100, 2, 5);
+        zombie.startIdleAnim = GlobalManager.ZombieStartIdleAnimId.StandUp;
+        zombie.collAgra.GetComponent<SphereCollider>().radius = 5;
+
+        tutor.HPBar = ui.healthBar;
+        tutor.counter = ui.lc.countZombie;
+        tutor.btn = ui.tutorialHidden;
+        tutor.firstZombie = zombie;
+        tutor.whereToMoveCam1 = new[] { Make.Go("CamRoad", null, 0, 0, 18), Make.Go("CamWreck", null, 8, 0, 26), Make.Go("CamCamp", null, 0, 0, 40) };
+        tutor.whereToMoveCam2 = Make.Go("CamHorde", null, -12, 0, 30);
+        tutor.radio = DialogTrigger("Radio", 0, 18, false, "tut_radio_call");
+        DialogTrigger("CampCall", 0, 28, false, "tut_camp_ahead");
+        tutor.inputName = ui.nicknameInput.gameObject;
+        tutor.inputText = ui.lc.inputNicknameFiledText;
+        tutor.dialogues1 = new[] { "tut_start1", "tut_start2" };
+        tutor.dialogues2 = new[] { "tut_killed" };
+        tutor.dialogues3 = new[] { "tut_wounded" };
+        tutor.dialogues4 = new[] { "tut_welcome" };
+        tutor.dialogues5 = new[] { "tut_go_on" };
+        tutor.sprites1 = new[] { Make.Sprite("Player"), Make.Sprite("Player") };
+        tutor.sprites2 = tutor.sprites3 = tutor.sprites5 = new[] { Make.Sprite("Player") };
+        tutor.sprites4 = new[] { Make.Sprite("Trader") };
     }
 
     // ---- Camp ----
@@ -241,6 +279,26 @@ public static class Scenes
 
         Villager("Villager1", 9, -4, 0);
         Villager("Villager2", -9, -4, 2);
+
+        // Buildings that appear as the player's progress reaches their level.
+        Make.Go("Workshop", null, 10, 0, 14).AddComponent<ObjectByLevel>().startLevelNumber = 2;
+        Make.Go("Watchtower", null, -10, 0, 14).AddComponent<ObjectByLevel>().startLevelNumber = 3;
+
+        // Walking onto the shooting range asks for the aim mode.
+        GameObject range = Make.Go("ShootingRange", null, 0, 0, -8);
+        Make.Trigger<BoxCollider>(range, 1.5f);
+        range.AddComponent<SupportShootingModeChoose>();
+    }
+
+    // The explosion demo (ExploTest), a scene of its own: a zombie's model blows up two seconds after it loads.
+    static void ExploDemo()
+    {
+        MainCamera(0, 0);
+        GameObject model = Make.Go("ZombieModel", null, 0, 0, 5);
+        ExploTest demo = model.AddComponent<ExploTest>();
+        demo.sk = model.AddComponent<SkinnedMeshRenderer>();
+        demo.explo = Make.Go("Explosion", model.transform, 0, 1, 0);
+        demo.explo.AddComponent<ParticleSystem>();
     }
 
     static void Villager(string name, float x, float z, int level)
@@ -253,30 +311,63 @@ public static class Scenes
 
     // ---- Levels and farm points ----
 
-    // A level: the main quest (reach a point, clear the zombies, rescue the survivor; a farm point only
-    // clears zombies), a side quest for fuel, a spawn zone with its spawners, hazards, pickups, a survivor
-    // and the walking guide.
+    // A level: the main quest (reach a point, clear the zombies, rescue the survivor; on level 2 hold the point
+    // for 20 seconds, which clears a barricade, then kill the wanderer, which brings out the backpack he guarded,
+    // and pick it up instead of clearing the zombies; a farm point only clears zombies), a side quest for fuel
+    // (on level 3 a second one: kill two runners within a minute), a spawn zone with its spawners, hazards,
+    // pickups, a survivor and the walking guide.
     static void Level(int levelNumber, GlobalManager.QuestName questName, bool farm)
     {
         Ui ui = Ui.Build(levelNumber);
         MainCamera(0, 0);
         Player(ui, 0, 0);
+        ZombieMover wanderer = Prefabs.Zombie(Make.Go("Wanderer", null, 12, 0, 30), GlobalManager.MobsType.Zombie3, 300, 2.5f, 10);
+        wanderer.isPromenade = true;
 
         GameObject main = Make.Go("MainQuest");
         QuestManager manager = main.AddComponent<QuestManager>();
         manager.isMain = true;
-        manager.questName = questName;
+        // A farm point's manager is named apart from the farm's quest: winning it pays that quest's reward but
+        // does not move the player's progress on (only the quest of his level does).
+        manager.questName = farm ? GlobalManager.QuestName.def0 + (levelNumber - 1) : questName;
         int step = 0;
+        MyQuest point = null;
         if (!farm)
-            Step(main, GlobalManager.QuestType.GoToPoint, step++, 0).questPoint = QuestPoint("PointA", 0, 12);
-        MyQuest kill = Step(main, GlobalManager.QuestType.KillMobType, step++, 3 + levelNumber);
-        kill.mobType = GlobalManager.MobsType.Default;
+        {
+            point = Step(main, GlobalManager.QuestType.GoToPoint, step++, 0);
+            point.questPoint = QuestPoint("PointA", 0, 12);
+        }
+        if (levelNumber == 2 && !farm)
+        {
+            point.questPoint.timer = 20;
+            point.hidingObjects = new[] { Make.Go("Barricade", null, 0, 0, 16) };
+            MyQuest boss = Step(main, GlobalManager.QuestType.KillMobName, step++, 1);
+            boss.mobName = new[] { wanderer };
+            GameObject backpack = Make.Inactive(Prefabs.Drop(Make.Go("Backpack", null, 12, 0, 32), ItemDropType.Item, 1, "Backpack"));
+            boss.appearingObjects = new[] { backpack };
+            boss.dialogues = new[] { "quest2_boss_dead" };
+            boss.dialogueSprite = new[] { Make.Sprite("Player") };
+            Step(main, GlobalManager.QuestType.ItemName, step++, 1).itemName = new[] { backpack.GetComponent<ItemDrop>() };
+        }
+        else
+        {
+            MyQuest kill = Step(main, GlobalManager.QuestType.KillMobType, step++, 3 + levelNumber);
+            kill.mobType = GlobalManager.MobsType.Default;
+        }
         if (!farm)
             Step(main, GlobalManager.QuestType.RescueSurvivor, step++, 1);
 
         GameObject side = Make.Go("SideQuest");
         side.AddComponent<QuestManager>().questName = GlobalManager.QuestName.additional;
         Step(side, GlobalManager.QuestType.ItemType, 0, 2).itemType = GlobalManager.ItemQuestType.Fuel;
+        if (levelNumber == 3 && !farm)
+        {
+            GameObject runners = Make.Go("RunnerQuest");
+            runners.AddComponent<QuestManager>().questName = GlobalManager.QuestName.additional;
+            MyQuest hunt = Step(runners, GlobalManager.QuestType.KillMobType, 0, 2);
+            hunt.mobType = GlobalManager.MobsType.ZombieFast1;
+            hunt.timer = 60;
+        }
 
         // The zone starts both spawners when the player walks in; they spawn out of his sight.
         GameObject zone = Make.Go("SpawnZone", null, 0, 0, 26);
@@ -288,11 +379,10 @@ public static class Scenes
             Spawner("SpawnerEast", 16, 36, Prefabs.walker, Prefabs.runner),
             Spawner("SpawnerWest", -16, 36, Prefabs.spitter, Prefabs.jumper, Prefabs.bomber)
         };
-        ZombieMover wanderer = Prefabs.Zombie(Make.Go("Wanderer", null, 12, 0, 30), GlobalManager.MobsType.Zombie3, 300, 2.5f, 10);
-        wanderer.isPromenade = true;
 
         Barrel("Barrel1", 6, 6);
         Barrel("Barrel2", -6, 7);
+        Barrel("Barrel3", 9, 8);    // near Barrel1: one blows the other up
         Prefabs.Mine(Make.Go("Mine", null, 4, 0, 19));
         Box("Box", 8, 14, false);
         GameObject generator = Make.Go("BoxGenerator", null, -12, 0, 14);
@@ -317,13 +407,17 @@ public static class Scenes
         Survivor("Survivor", 0, 42, "Pistol", true);
         Survivor guide = Survivor("Guide", 5, 0, null, false);
         MontanaMover mover = guide.gameObject.AddComponent<MontanaMover>();
+        guide.GetComponent<NavMeshAgent>().stoppingDistance = 0;   // he walks onto each point: reached within 0.5
         mover.points = new[] { Make.Go("GuidePoint1", null, 5, 0, 10).transform, Make.Go("GuidePoint2", null, 2, 0, 20).transform };
 
+        // The hint finds its manager and its quest by one name, so a farm point (whose manager is named apart) has none.
+        if (farm)
+            return;
         GameObject hint = Make.Go("Hint", null, -5, 0, 10);
         Make.Trigger<BoxCollider>(hint, 1.5f);
         QuestHintDialog h = hint.AddComponent<QuestHintDialog>();
         h.questName = questName;
-        h.description = new[] { farm ? "farm_hint" : "quest" + levelNumber + "_hint" };
+        h.description = new[] { "quest" + levelNumber + "_hint" };
     }
 
     static MyQuest Step(GameObject manager, GlobalManager.QuestType type, int priority, int count)

@@ -23,6 +23,9 @@ public class Ui
     public static Ui Build(int levelNumber)
     {
         Ui ui = new Ui();
+        // The inventory's object is made before the LevelController's, so the inventory's Start (worn armor added
+        // to max health) runs before the LevelController's Start hides it again.
+        GameObject inventory = Make.Inactive(Make.Go("Inventory"));
         GameObject lcGo = Make.Go("LevelController");
         LevelController lc = ui.lc = lcGo.AddComponent<LevelController>();
         lcGo.AddComponent<AudioSource>();
@@ -40,7 +43,9 @@ public class Ui
         lc.UISounds = new AudioClip[11];
         for (int i = 0; i < lc.UISounds.Length; i++)
             lc.UISounds[i] = Make.Clip("UISound" + i);
-        lc.impactEffects = Prefabs.impactEffects;
+        // The weapons' impacts by surface (the first four), then the other effects the level pools: gore, a box breaking.
+        GameObject[] fx = Prefabs.impactEffects;
+        lc.impactEffects = new[] { fx[0], fx[1], fx[2], fx[3], Prefabs.goreExplosion, Prefabs.boxBreak };
         lc.lootBoxPrefab = Prefabs.lootBoxDrop;
         lc.minePrefab = Prefabs.mine;
         lc.resurrectionEffect = Make.Go("ResurrectionEffect");
@@ -55,7 +60,7 @@ public class Ui
 
         Transform canvas = Make.Go("Canvas").transform;
         ui.Hud(canvas);
-        ui.InventoryCanvas(canvas);
+        ui.InventoryCanvas(canvas, inventory);
         ui.MapCanvas(canvas);
         ui.TradeCanvas(canvas);
         ui.Windows(canvas);
@@ -100,14 +105,20 @@ public class Ui
 
         lc.moneyFields = new[] { money };
         lc.gemFields = new[] { gem };
+
+        // The debug overlay: the frame rate, and a button that logs how many objects the scene holds.
+        Text fps = Make.Text(t, "FPSText");
+        fps.gameObject.AddComponent<FPS>().text = fps;
+        Button count = Make.Button(t, "CountObjectsButton", null);
+        count.onClick.AddListener(count.gameObject.AddComponent<FindObjectsOnScene>().FindObj);
     }
 
     // ---- Inventory ----
 
-    void InventoryCanvas(Transform canvas)
+    void InventoryCanvas(Transform canvas, GameObject go)
     {
-        GameObject go = Make.Inactive(Make.Go("Inventory", canvas));
         Transform t = go.transform;
+        t.SetParent(canvas, false);
         Inventory inv = lc.inventory = go.AddComponent<Inventory>();
         lc.inventoryCanvas = go;
         Make.Button(t, "ButtonClose", () => lc.OffInventory(), "ui_close");
@@ -249,6 +260,11 @@ public class Ui
         market.descriptionPanel = Description(t);
         market.defebrilatorText = Make.Text(t, "DefibrillatorText");
         market.drinkText = Make.Text(t, "DrinkText");
+        // The trader's counters are among those the LevelController keeps up to date.
+        lc.moneyFields = Append(lc.moneyFields, market.money);
+        lc.gemFields = Append(lc.gemFields, market.gem);
+        lc.drinkField = Append(lc.drinkField, market.drinkText);
+        lc.defibrillatorField = Append(lc.defibrillatorField, market.defebrilatorText);
         market.buyButton = Make.Button(t, "BuyButton", () => market.BuyPush(), "ui_buy");
         market.sellButton = Make.Button(t, "SellButton", () => market.SellPush(), "ui_sell");
         market.gemImage = Make.Image(t, "GemImage");
@@ -266,10 +282,12 @@ public class Ui
         SupportCanvasWindows w = lc.windowsManager = go.AddComponent<SupportCanvasWindows>();
         w.darkPanel = Make.Image(t, "DarkPanel").gameObject;
 
-        // Victory: quest lines (each with an icon and a tick), then the rewards.
-        Transform win = Window(t, "WinWindow", "ui_victory");
+        // Victory: quest lines (each with an icon and a tick; the window's texts are read as its quest lines, so
+        // they come before the title), then the rewards.
+        Transform win = Make.Go("WinWindow", t).transform;
         w.winWindow = win.gameObject;
         QuestLines(win);
+        Make.Label(win, "Title", "ui_victory");
         w.coinRewardImg = Make.Image(win, "CoinReward");
         Make.Text(w.coinRewardImg.transform, "Value");
         w.gemRewardImg = Make.Image(win, "GemReward");
@@ -291,7 +309,8 @@ public class Ui
         lc.shootingModeText = Make.Text(Make.Button(settings, "AimButton", () => lc.ChangeAim()).transform, "AimText");
         Make.Button(settings, "PrivacyButton", () => lc.OnPrivacy(), "ui_privacy");
         Make.Button(settings, "TermsButton", () => lc.OnTerms(), "ui_terms");
-        Make.Button(settings, "QuitButton", () => lc.ShowConfirmExitWindow(), "ui_quit");
+        // Quitting leaves the settings for the confirm window, so Escape closes that one.
+        Make.Button(settings, "QuitButton", () => { lc.OffSettings(); lc.ShowConfirmExitWindow(); }, "ui_quit");
         Make.Button(settings, "CloseButton", () => lc.OffSettings(), "ui_close");
         lc.versionText = Make.Text(settings, "Version");
 
@@ -435,17 +454,19 @@ public class Ui
         return b;
     }
 
-    // The loot box lottery: twelve boxes first (renamed 0..11 by the panel), then its counter, buttons and
-    // the goods it draws prizes from.
+    // The loot box lottery: the panel with its twelve boxes (the panel names every button under it by its
+    // index, so they are named so already and nothing else is under it), then its counter, buttons and the
+    // goods it draws prizes from.
     GameObject LootBoxWindow(Transform parent)
     {
         GameObject go = Make.Inactive(Make.Go("LootBoxWindow", parent));
         Transform t = go.transform;
-        LootBoxPanel panel = go.AddComponent<LootBoxPanel>();
+        Transform boxes = Make.Go("Boxes", t).transform;
+        LootBoxPanel panel = boxes.gameObject.AddComponent<LootBoxPanel>();
         for (int i = 0; i < 12; i++)
         {
             Button box = null;
-            box = Make.Button(t, "Box" + i, () => panel.TapBox(box));
+            box = Make.Button(boxes, i.ToString(), () => panel.TapBox(box));
             Make.Image(box.transform, "Gift");
             Make.Image(box.transform, "Currency").enabled = false;
             Make.Text(box.transform, "Count");

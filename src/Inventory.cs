@@ -295,10 +295,10 @@ public class Inventory : MonoBehaviour
 				ObscuredString randItemData = _itemCell.item.GetComponent<LootBox>().GetRandomItem();
 				if (!string.IsNullOrEmpty(randItemData))
 				{
-					string itemSlot = GetFreeSlot();
 					// Closing and reopening the inventory reloads every cell from prefs so the new
 					// prize shows; closing also saves the current cells first.
 					LevelController.Instance.OffInventory();
+					string itemSlot = GetFreeSlot();
 					ObscuredPrefs.SetString(itemSlot, randItemData + "_1");
 					ObscuredPrefs.Save();
 					LevelController.Instance.OnInventory();

@@ -323,11 +323,17 @@ public class LevelController : MonoBehaviour
 
     public void OnSubmitName() {
         TutorialNew tutorial = FindObjectOfType<TutorialNew>();
-        if (tutorial != null && !string.IsNullOrEmpty(inputNicknameFiledText.text)) {            
+        Tutorial scriptedTutorial = FindObjectOfType<Tutorial>();
+        if ((tutorial != null || scriptedTutorial != null) && !string.IsNullOrEmpty(inputNicknameFiledText.text)) {            
             ObscuredPrefs.SetString("Nickname", inputNicknameFiledText.text);
             ObscuredPrefs.Save();
             LoadNickname();
-            tutorial.SubmitName();
+            if (tutorial != null) {
+                tutorial.SubmitName();
+            }
+            else {
+                scriptedTutorial.SubmitName();
+            }
         }
     }
 
@@ -370,13 +376,13 @@ public class LevelController : MonoBehaviour
             {
                 BackToCamp();
             }                 
-            else if (mapCanvas.activeSelf == true)
-            {
-                OffLevelSelect();
-            }
             else if (windowsManager.questDetailsWindow.activeSelf == true)
             {
                 OffLevelSelectDetails();
+            }
+            else if (mapCanvas.activeSelf == true)
+            {
+                OffLevelSelect();
             }
             else if (noInternetWindow.activeSelf) {
                 OnCloseNoInternetWindow();

@@ -7,10 +7,13 @@ public class SupportDialog : MonoBehaviour
 	public bool finalDialog;//Если не истина, то неважно инициализирован ли tutor.
 	[System.NonSerialized]
 	public TutorialNew tutor;
+	[System.NonSerialized]
+	public Tutorial tutorial;
 	public bool showCanvas;
 	void Awake()
 	{
 		tutor = FindObjectOfType<TutorialNew> ();
+		tutorial = FindObjectOfType<Tutorial> ();
 	}
 
 	void OnTriggerEnter(Collider col)
@@ -23,6 +26,10 @@ public class SupportDialog : MonoBehaviour
 			// The tutorial ends only from the dialog marked final.
 			if (tutor != null && finalDialog) {
 				tutor.TutorialEnd ();
+			}
+			// The scripted tutorial goes on to its next step with each dialog the player meets.
+			if (tutorial != null) {
+				tutorial.currentIteration++;
 			}
 		}
 	}

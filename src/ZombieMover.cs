@@ -145,7 +145,7 @@ public class ZombieMover : MonoBehaviour
         healthDefault = health;
         damageDefault = damage;
         speedDefault = speed;
-        damageJumpDefault = damageDefault;
+        damageJumpDefault = damageJump;
 
         SetHealth(health);
 

@@ -18,6 +18,7 @@ public static class Play
     {
         folder = saveFolder ?? Directory.CreateTempSubdirectory("game-save-").FullName;
         Engine.Reset();
+        NotificationCenter.callbacks.Clear();   // the last run's objects went without their OnDestroy
         foreach (string axis in new[] { "Horizontal", "Vertical", "Horizontal Fire", "Vertical Fire" })
             CnInputManager.SetAxis(axis, 0);
         InternetReachabilityVerifier.Instance.status = InternetReachabilityVerifier.Status.NetVerified;
