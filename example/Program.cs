@@ -345,6 +345,9 @@ public static class Program
                 return "InputField \"" + f.text + "\"";
             case ItemCell cell:
                 return "ItemCell " + cell.category + (cell.item != null ? " " + cell.item.name + " x" + cell.item.GetCount() : "");
+            case ZombieMover mob:
+                return "ZombieMover " + (mob.isDie ? "dead" : mob.health + " hp, " + (mob.isPromenade ? "wandering"
+                    : mob.startIdleAnim != GlobalManager.ZombieStartIdleAnimId.None ? "lying (stand-up)" : "chasing"));
             case ArrowToTarget arrow:
                 // Where the arrow points, as the player would see it turn.
                 return "ArrowToTarget" + (arrow._target != null ? " -> " + arrow._target.name : "") + off;

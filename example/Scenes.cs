@@ -382,6 +382,11 @@ public static class Scenes
 
         Barrel("Barrel1", 6, 6);
         Barrel("Barrel2", -6, 7);
+        // Props around the start whose surface tag picks the impact effect of a bullet that hits them.
+        Prop("Car", GameManager.TAG_IRON, -10, 0, new Vector3(2, 1.5f, 4));
+        Prop("Rock", GameManager.TAG_ROCK, 10, 0, new Vector3(2, 2, 2));
+        Prop("Fence", GameManager.TAG_WOOD, 0, -6, new Vector3(4, 2, 0.2f));
+        Prop("Tent", GameManager.TAG_CLOTH, -6, -6, new Vector3(3, 2, 3));
         Barrel("Barrel3", 9, 8);    // near Barrel1: one blows the other up
         Prefabs.Mine(Make.Go("Mine", null, 4, 0, 19));
         Box("Box", 8, 14, false);
@@ -475,6 +480,16 @@ public static class Scenes
         b.exploAudioSrc = boom.AddComponent<AudioSource>();
         Make.Go("PointAttack", go.transform, 0, 1, 0).AddComponent<SupportPointAttack>();
         Prefabs.HealthBar(go.transform);
+    }
+
+    // A solid prop standing on the ground, tagged with its surface.
+    static void Prop(string name, string tag, float x, float z, Vector3 size)
+    {
+        GameObject go = Make.Go(name, null, x, 0, z);
+        go.tag = tag;
+        BoxCollider c = go.AddComponent<BoxCollider>();
+        c.center = new Vector3(0, size.y / 2, 0);
+        c.size = size;
     }
 
     // A breakable box: a fixed drop, or a random one from the loot table.

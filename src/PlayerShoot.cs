@@ -341,10 +341,13 @@ public class PlayerShoot : MonoBehaviour
 		{
 			if(ObscuredPrefs.HasKey("item"+i))
 			{
-				m_data = ObscuredPrefs.GetString("item"+i).Split(new char[]{'_'});
+				string[] data = ObscuredPrefs.GetString("item"+i).Split(new char[]{'_'});
 				
-				if(m_data[0] == "Grenade")
+				if(data[0] == "Grenade")
+				{
 					iConteinerGrenade = i;
+					m_data = data;
+				}
 			}
 		}
 		
