@@ -405,6 +405,11 @@ public static class Scenes
         GameObject ammoBox = Make.Go("AmmoBox", null, -3, 0, 8);
         Make.Trigger<SphereCollider>(ammoBox, 0.8f);
         ammoBox.AddComponent<BoxBullet>().count = 50;
+        GameObject grenadeBox = Make.Go("GrenadeBox", null, -5, 0, 5);
+        Make.Trigger<SphereCollider>(grenadeBox, 0.8f);
+        BoxBullet grenades = grenadeBox.AddComponent<BoxBullet>();
+        grenades.type = Item.BulletType.Rocket;
+        grenades.count = 3;
         GameObject fire = Make.Go("FireZone", null, -8, 0, 22);
         Make.Trigger<BoxCollider>(fire, 1.5f);
         fire.AddComponent<TriggerDOT>();
