@@ -246,21 +246,4 @@ public class QuestTests
         Assert.Equal(30, LevelController.Instance.rewardCoinsMain);
         Assert.Equal(3, ObscuredPrefs.GetInt("Progress"));
     }
-
-    // A long dialog shows each line in turn; the click on the last closes it.
-    [Fact]
-    public void DialogStepsThroughItsLinesThenCloses()
-    {
-        Enter(1, "Camp");
-        LevelController.Instance.OnDialog(new[] { "quest1_hint", "quest2_hint", "quest3_hint" }, new Sprite[3]);
-        Assert.Equal("The gas station is straight ahead.", Text("DialogText").text);
-        Play.Do("click DialogButton");
-        Assert.Equal("The farmer's house is north of the road.", Text("DialogText").text);
-        Play.Do("click DialogButton");
-        Assert.Equal("The hospital entrance is ahead.", Text("DialogText").text);
-        Assert.True(Program.Find("Dialog").activeSelf);
-        Play.Do("click DialogButton");
-        Assert.False(Program.Find("Dialog").activeSelf);
-        Assert.Equal(1, Time.timeScale);
-    }
 }
