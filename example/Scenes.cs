@@ -184,10 +184,7 @@ public static class Scenes
         MainCamera(0, 0);
         Player(ui, 0, 0);
 
-        // The first zombie lies on the ground until the player comes near.
-        ZombieMover zombie = Prefabs.Zombie(Make.Go("FirstZombie", null, 0, 0, 9), GlobalManager.MobsType.Zombie1, 100, 2, 5);
-        zombie.startIdleAnim = GlobalManager.ZombieStartIdleAnimId.StandUp;
-        zombie.collAgra.GetComponent<SphereCollider>().radius = 5;
+        ZombieMover zombie = FirstZombie();
 
         tutor.HPBar = ui.healthBar;
         tutor.counter = ui.lc.countZombie;
@@ -206,6 +203,15 @@ public static class Scenes
 
         DialogTrigger("DialogTrigger1", 0, 18, false, "tut_road");
         DialogTrigger("FinalDialog", 0, 28, true, "tut_camp_ahead");
+    }
+
+    // The first zombie of both tutorials lies on the ground until the player comes near.
+    static ZombieMover FirstZombie()
+    {
+        ZombieMover zombie = Prefabs.Zombie(Make.Go("FirstZombie", null, 0, 0, 9), GlobalManager.MobsType.Zombie1, 100, 2, 5);
+        zombie.startIdleAnim = GlobalManager.ZombieStartIdleAnimId.StandUp;
+        zombie.collAgra.GetComponent<SphereCollider>().radius = 5;
+        return zombie;
     }
 
     static GameObject DialogTrigger(string name, float x, float z, bool final, string text)
@@ -230,9 +236,7 @@ public static class Scenes
         MainCamera(0, 0);
         Player(ui, 0, 0);
 
-        ZombieMover zombie = Prefabs.Zombie(Make.Go("FirstZombie", null, 0, 0, 9), GlobalManager.MobsType.Zombie1, 100, 2, 5);
-        zombie.startIdleAnim = GlobalManager.ZombieStartIdleAnimId.StandUp;
-        zombie.collAgra.GetComponent<SphereCollider>().radius = 5;
+        ZombieMover zombie = FirstZombie();
 
         tutor.HPBar = ui.healthBar;
         tutor.counter = ui.lc.countZombie;
