@@ -335,7 +335,7 @@ public static class Scenes
         // does not move the player's progress on (only the quest of his level does).
         manager.questName = farm ? GlobalManager.QuestName.def0 + (levelNumber - 1) : questName;
         int step = 0;
-        MyQuest point = null;
+        MyQuest point = null, beforeRescue;
         if (!farm)
         {
             point = Step(main, GlobalManager.QuestType.GoToPoint, step++, 0);
@@ -351,12 +351,13 @@ public static class Scenes
             boss.appearingObjects = new[] { backpack };
             boss.dialogues = new[] { "quest2_boss_dead" };
             boss.dialogueSprite = new[] { Make.Sprite("Player") };
-            Step(main, GlobalManager.QuestType.ItemName, step++, 1).itemName = new[] { backpack.GetComponent<ItemDrop>() };
+            beforeRescue = Step(main, GlobalManager.QuestType.ItemName, step++, 1);
+            beforeRescue.itemName = new[] { backpack.GetComponent<ItemDrop>() };
         }
         else
         {
-            MyQuest kill = Step(main, GlobalManager.QuestType.KillMobType, step++, 3 + levelNumber);
-            kill.mobType = GlobalManager.MobsType.Default;
+            beforeRescue = Step(main, GlobalManager.QuestType.KillMobType, step++, 3 + levelNumber);
+            beforeRescue.mobType = GlobalManager.MobsType.Default;
         }
         if (!farm)
             Step(main, GlobalManager.QuestType.RescueSurvivor, step++, 1);
@@ -418,7 +419,10 @@ public static class Scenes
         Make.Trigger<BoxCollider>(fire, 1.5f);
         fire.AddComponent<TriggerDOT>();
 
-        Survivor("Survivor", 0, 42, "Pistol", true);
+        // Where a rescue step follows, the survivor shows up only when the step before it is done.
+        Survivor survivor = Survivor("Survivor", 0, 42, "Pistol", true);
+        if (!farm)
+            beforeRescue.appearingObjects = new[] { Make.Inactive(survivor.gameObject) };
         Survivor guide = Survivor("Guide", 5, 0, null, false);
         MontanaMover mover = guide.gameObject.AddComponent<MontanaMover>();
         guide.GetComponent<NavMeshAgent>().stoppingDistance = 0;   // he walks onto each point: reached within 0.5

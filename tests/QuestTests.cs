@@ -58,7 +58,8 @@ public class QuestTests
         Assert.Equal("PointA", arrow._target.name);
         Assert.Equal("Reach the marked place", Text("QuestLogWindow/Line0").text);
 
-        Play.Do("goto Fuel1", "goto Kit", "goto PointA");
+        Play.Do("goto Fuel1", "goto Kit", "goto PointA", "goto Survivor");
+        Assert.False(Program.Find("Survivor").activeSelf);      // he shows up only after the kills
         Assert.Equal("Kill 4 zombies (0/4)", Text("Menu/Message").text);
         Assert.Equal("0/4", Text("CountZombie").text);
         Assert.Equal("Wanderer", arrow._target.name);
@@ -76,9 +77,10 @@ public class QuestTests
         Kill(Spawn(Prefabs.spitter));
         Play.Do("wait 0.1");
         Assert.Equal("Rescue 1 survivors (0/1)", Text("Menu/Message").text);
-        Assert.Equal("Survivor", arrow._target.name);
+        Assert.True(Program.Find("Survivor").activeSelf);
 
         Play.Do("goto Survivor");
+        Assert.Equal("1/1", Text("SurvivorText").text);
         Assert.True(Program.Find("LootBoxWindow").activeInHierarchy);
         Assert.Equal(75, LevelController.Instance.rewardCoinsMain);
         Assert.Equal(2, ObscuredPrefs.GetInt("Progress"));
@@ -175,6 +177,7 @@ public class QuestTests
         Kill(boss.mobName[0]);
         Assert.True(boss.isComplete);
         Assert.Equal(2, manager.current);
+        Program.Find("Survivor").SetActive(true);      // the main quest would show him after its kills
         Play.Do("goto Fuel2", "goto Survivor");
         Assert.True(rescue.isComplete && manager.questComplete);
         Assert.Equal(25, LevelController.Instance.rewardCoins);
@@ -205,6 +208,7 @@ public class QuestTests
         Play.Do("click DialogButton", "goto Kit", "goto Fuel1", "goto Backpack");
         Assert.True(steps[2].isComplete);
         Assert.Equal("Rescue 1 survivors (0/1)", Text("Menu/Message").text);
+        Assert.True(Program.Find("Survivor").activeSelf);
     }
 
     // Level 3's hunt counts runners only, within its minute; once lost, runners no longer count.

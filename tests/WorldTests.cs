@@ -137,6 +137,7 @@ public class WorldTests
         Assert.True(Vector3.Distance(guide.position, new Vector3(2, 0, 20)) < 0.5f);
 
         Transform survivor = Program.Find("Survivor").transform;
+        survivor.gameObject.SetActive(true);            // the main quest would show him after its kills
         Play.Do("goto Survivor", "wait 2.5", "goto SpawnZone", "wait 8");
         Assert.True(survivor.position.z < 35);          // came after the player
         Assert.True(LevelController.Instance.levelZombieKilled > 0);   // all his: the player never struck
