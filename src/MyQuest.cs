@@ -160,6 +160,11 @@ public class MyQuest : MonoBehaviour
         {
             isComplete = true;
             NotificationCenter.postNotification("Закончился квест", this);
+            if (appearingObjects != null)
+                for (int i = 0; i < appearingObjects.Length; i++)
+                {
+                    appearingObjects[i].SetActive(true);
+                }
             questManager.QuestComplete();
             if (timerCor != null)
             {
@@ -175,12 +180,6 @@ public class MyQuest : MonoBehaviour
             {
                 LevelController.Instance.countItems.gameObject.SetActive(false);
             }
-
-            if (appearingObjects != null)
-                for (int i = 0; i < appearingObjects.Length; i++)
-                {
-                    appearingObjects[i].SetActive(true);
-                }
 
             if (hidingObjects != null)
             for (int i = 0; i < hidingObjects.Length; i++)

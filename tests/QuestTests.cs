@@ -78,6 +78,7 @@ public class QuestTests
         Play.Do("wait 0.1");
         Assert.Equal("Rescue 1 survivors (0/1)", Text("Menu/Message").text);
         Assert.True(Program.Find("Survivor").activeSelf);
+        Assert.Equal("Survivor", arrow._target.name);
 
         Play.Do("goto Survivor");
         Assert.Equal("1/1", Text("SurvivorText").text);
