@@ -10,9 +10,9 @@ public class BoxesGenerator : MonoBehaviour
 
     void Start()
     {
-        // Random.Range with ints excludes its upper bound, so the last box in the array is never
+        // Random.Range with ints excludes its upper bound, so every box in the array can be
         // chosen.
-        x = UnityEngine.Random.Range(0, boxes.Length - 1);
+        x = UnityEngine.Random.Range(0, boxes.Length);
         boxes[x].SetActive(true);
         // Activates count boxes in total, rerolling until an inactive one is found. This needs at
         // least count selectable boxes.
@@ -20,7 +20,7 @@ public class BoxesGenerator : MonoBehaviour
         {
             while (boxes[x].activeSelf)
             {
-                x = UnityEngine.Random.Range(0, boxes.Length - 1);
+                x = UnityEngine.Random.Range(0, boxes.Length);
             }
             boxes[x].SetActive(true);
         }

@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour
 	{
 		// A second GameManager arriving with a newly loaded scene destroys itself; removed stops
 		// its Start from reinitialising anything.
-		if (instance != null)
+		if (instance != null && instance != this)
 		{
 			Destroy(gameObject);
 			removed = true;
@@ -216,6 +216,7 @@ public class GameManager : MonoBehaviour
 			return;
 		
 		audioSource.volume = ObscuredPrefs.GetFloat("MusicVolume");
+		audioSource.clip = clip;
 		audioSource.Play();
 	}
 	

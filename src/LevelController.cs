@@ -414,7 +414,7 @@ public class LevelController : MonoBehaviour
 
         if (loadingSpinner.gameObject.activeSelf) {
             // Unscaled time keeps the spinner turning while the game is paused.
-            loadingSpinner.Rotate(0, 0, Time.fixedUnscaledDeltaTime * 100);
+            loadingSpinner.Rotate(0, 0, Time.unscaledDeltaTime * 100);
         }
 
 
@@ -759,8 +759,8 @@ public class LevelController : MonoBehaviour
             Dictionary<string, object> analyticsData = new Dictionary<string, object>();
 
             analyticsData.Add("GameMode", gameMode);
-            analyticsData.Add("MoneyCollected", levelStartMoney - ObscuredPrefs.GetInt("Money"));
-            analyticsData.Add("AmmoCollected", levelStartAmmo - ObscuredPrefs.GetInt("Bullet"));
+            analyticsData.Add("MoneyCollected", ObscuredPrefs.GetInt("Money") - levelStartMoney);
+            analyticsData.Add("AmmoCollected", ObscuredPrefs.GetInt("Bullet") - levelStartAmmo);
             analyticsData.Add("ZombieKilled", levelZombieKilled);
             analyticsData.Add("Weapon", PlayerClass.instance.GetPlayerShoot().GetCurrentWeaponId());
             analyticsData.Add("AdditionalQuestSuccessCount", additionalQuestSuccessCount);
@@ -1013,7 +1013,7 @@ public class LevelController : MonoBehaviour
         // The first entry decides between reuse and creating a new instance. An existing pooled
         // mob is taken out of the list; otherwise a fresh one is instantiated from the matching
         // prefab.
-        if (poolList[_mobType.ToString()][0] != null)
+        if (poolList[_mobType.ToString()].Count > 0 && poolList[_mobType.ToString()][0] != null)
         {
             foreach (ZombieMover _mobsPrefab in poolList[_mobType.ToString()])
             {

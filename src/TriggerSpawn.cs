@@ -79,7 +79,7 @@ public class TriggerSpawn : MonoBehaviour
                 collSelf.enabled = false;
                 _timerEnter = Time.time;
             }
-        } if (coll.tag == "Player" && timerStay < 0.1f && !isStart)
+        } if (coll.tag == "Player" && timerStay < 0.1f && !isExit && !isStart)
         {
             isStart = true;
             Spawn();

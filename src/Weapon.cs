@@ -120,10 +120,10 @@ public class Weapon : MonoBehaviour
 
         if (item.burstBulletCount > 1)
         {
-            // Burst pellets fan evenly across 30 degrees from the left edge; 5 pellets are 6
-            // degrees apart, starting at -15.
+            // Burst pellets fan evenly across 30 degrees from the left edge; 5 pellets are 7.5
+            // degrees apart, from -15 to 15.
             float spreadBurstAngle = 30;
-            bulletAngleDif = spreadBurstAngle / item.burstBulletCount;
+            bulletAngleDif = spreadBurstAngle / (item.burstBulletCount - 1);
             midBulletAngle = -spreadBurstAngle / 2;
 
             resultBulletDirection = Quaternion.AngleAxis(midBulletAngle, Vector3.up) * forward;

@@ -34,6 +34,12 @@ public class ZombieAgra : MonoBehaviour {
 	{
         if (coll.tag == "Player" && isLivePlayer)
 		{
+            // The trigger may fire before Start has cached the zombie.
+            if(zombieMover == null)
+            {
+                zombieMover = GetComponentInParent<ZombieMover>();
+            }
+
             if (zombieMover.isPromenade)
             {
                 // A patrolling zombie has its patrol coroutine stopped before it heads for the

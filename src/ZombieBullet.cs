@@ -41,11 +41,10 @@ public class ZombieBullet : MonoBehaviour {
 	{
 		if(isFly)
 		{
-			selfTrans.Translate(0, 0, Time.deltaTime * speed);
+			selfTrans.position = Vector3.MoveTowards(selfTrans.position, targetPosition, Time.deltaTime * speed);
 		}
 
-		// Fast speeds can step past the 0.1 window; then the bullet keeps flying until it touches
-		// the player.
+		// The last step stops on the target point, so even a fast bullet reaches the 0.1 window.
 		if(Vector3.Distance(selfTrans.position , targetPosition) < 0.1f && isFly)
 		{
 			StartCoroutine(HitEffect());

@@ -186,10 +186,10 @@ public class CombatTests
     [Fact]
     public void BurstFansFromTheLeftAndShotsThroughZombiesWeakenAndStopAtAWall()
     {
-        // Five pellets 6 degrees apart from -15 (south-east is heading 135).
+        // Five pellets 7.5 degrees apart from -15 to 15 (south-east is heading 135).
         Shoot(Level("Shotgun").currentWeapon, SouthEast);
-        Assert.Equal(new[] { -15f, -9f, -3f, 3f, 9f }, Object.FindObjectsOfType<Bullet>().Select(b => b.GetComponent<LineRenderer>())
-            .Select(l => l.GetPosition(1) - l.GetPosition(0)).Select(v => Mathf.Round(Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg - 135)).OrderBy(a => a));
+        Assert.Equal(new[] { -15f, -7.5f, 0f, 7.5f, 15f }, Object.FindObjectsOfType<Bullet>().Select(b => b.GetComponent<LineRenderer>())
+            .Select(l => l.GetPosition(1) - l.GetPosition(0)).Select(v => Mathf.Round(2 * (Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg - 135)) / 2).OrderBy(a => a));
 
         ZombieMover[] line = Mobs(false, 0, 3, 0, 4.5f, 0, 6);
         Shoot(Take("Rifle"), Vector3.forward);

@@ -23,6 +23,20 @@ public class StartTests
         ObscuredPrefs.Save();
         Play.Boot(Play.folder);
         Assert.Equal(3, (int)GameManager.Instance.levelNumber);
+
+        // A script that asks for the manager before its Awake leaves it standing and started.
+        Engine.Reset();
+        PlayerPrefs.SetSaveFolder(Play.folder);
+        SceneManager.RegisterScene("Early", () => { new GameObject("Reader").AddComponent<EarlyReader>(); new GameObject("GameManager").AddComponent<GameManager>(); });
+        SceneManager.LoadScene("Early");
+        Engine.Step(0.1f);
+        Engine.Step(0.1f);
+        Assert.NotNull(GameManager.Instance.myIAP);
+    }
+
+    class EarlyReader : MonoBehaviour
+    {
+        void Awake() { Assert.NotNull(GameManager.Instance); }
     }
 
     [Fact]

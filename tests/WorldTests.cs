@@ -76,6 +76,10 @@ public class WorldTests
         Play.Do("goto SpawnerEast", "wait 4.2");
         Assert.Equal(4, zone.mobsPool.Count);
         Assert.Single(zone.mobsPool.Cast<ZombieMover>(), m => east.Any(e => e.nameMob == m.nameMob));
+
+        // Once the pre-filled walkers are all out, a new one is made.
+        ZombieMover[] taken = Enumerable.Range(0, 71).Select(i => LevelController.Instance.PoolInstantiateMob(GlobalManager.MobsType.Zombie1)).ToArray();
+        Assert.NotNull(taken[70]);
     }
 
     [Fact]
@@ -84,7 +88,7 @@ public class WorldTests
         PlayerClass p = Level();
         GameObject[] boxes = Play.Find<BoxesGenerator>("BoxGenerator").boxes;
         Assert.Equal(7, boxes.Count(b => b.activeSelf));
-        Assert.False(boxes[8].activeSelf);      // the last one is never picked
+        Assert.True(boxes[8].activeSelf);       // the last one can be picked too
 
         Play.Do("goto Barrel1", "hold Space", "wait 0.7", "release Space");
         Assert.False(Program.Find("Barrel1").activeSelf);
