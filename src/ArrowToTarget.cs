@@ -140,6 +140,7 @@ public class ArrowToTarget : MonoBehaviour
             case GlobalManager.QuestType.RescueSurvivor:
                 _list = TargetList.RescueSurvivor;
                 StartSurvivorFind();
+                SurvivorFind();
                 break;
         }
     }

@@ -49,6 +49,8 @@ public class MontanaMover : MonoBehaviour
 
 
 			
+			// A walk already under way is replaced, so one coroutine moves through the points.
+			StopAllCoroutines();
 			StartCoroutine(MoveCor());
 		}
 	}

@@ -39,8 +39,8 @@ public class MyQuest : MonoBehaviour
     public Sprite[] dialogueSprite;
     public bool soundEnabled = true;
     /// <summary>
-    /// Countdown left in StartTimer; EnterToPoint only accepts the point once this has dropped
-    /// below 0.1, so a timed GoToPoint cannot finish early.
+    /// Countdown left in StartTimer; EnterToPoint only accepts a timed quest point once this has
+    /// dropped below 0.1, so a held point cannot finish early.
     /// </summary>
     float timerForPoint;
 
@@ -85,7 +85,7 @@ public class MyQuest : MonoBehaviour
         isStart = true;
         currentCount = 0;
         // The main quest owns the shared HUD: all counters are hidden first, then only the one
-        // matching this step's type is shown again.
+        // matching this step's type (and its timer) is shown again.
         if (questManager.isMain)
         {
                 NotificationCenter.postNotification("Стартовал очередной MyQuest", this);
@@ -111,13 +111,18 @@ public class MyQuest : MonoBehaviour
                 if (questType == GlobalManager.QuestType.ItemType)
                 {
                     LevelController.Instance.countItems.gameObject.SetActive(true);
-                    LevelController.Instance.countItems.text = currentCount + "/" + count;
+                    LevelController.Instance.countItems.text = countDone + "/" + count;
                     LevelController.Instance.countItemsImg.sprite = imgTypeIcon;
                 }
                 else if (questType == GlobalManager.QuestType.GoToPoint && questPoint != null && questPoint.timer > 0.1f)
                 {
                     LevelController.Instance.timerText.gameObject.SetActive(true);
                 }
+            }
+            // A step's own timer is shown whatever its type.
+            if (timer > 0.1f)
+            {
+                LevelController.Instance.timerText.gameObject.SetActive(true);
             }
         }
 
@@ -126,6 +131,12 @@ public class MyQuest : MonoBehaviour
         for(int i = 0; i < appearingObjects.Length; i++)
         {
             appearingObjects[i].SetActive(false);
+        }
+
+        // Survivors all found before this step started complete it once the manager has moved on.
+        if (questType == GlobalManager.QuestType.RescueSurvivor && count <= countDone)
+        {
+            Invoke("QuestComplete", 0);
         }
     }
 
@@ -206,9 +217,9 @@ public class MyQuest : MonoBehaviour
     {
         if (questType == GlobalManager.QuestType.GoToPoint)
         {
-            // For a timed point this only succeeds after StartTimer has counted down, because
-            // timerForPoint stays above 0.1 until then.
-            if (isStart && questPoint.isHere && timerForPoint < 0.1f)
+            // For a timed quest point this only succeeds after StartTimer has counted down, because
+            // timerForPoint stays above 0.1 until then; a step's own timer is a time limit.
+            if (isStart && questPoint.isHere && (timerForPoint < 0.1f || questPoint.timer <= 0.1f))
             {
                 // Disables the trigger so the point cannot fire again.
                 questPoint.GetComponent<Collider>().enabled = false;
@@ -337,7 +348,7 @@ public class MyQuest : MonoBehaviour
 
     void SurvivorFound(object obj)
     {
-        // Counts survivors even before the step has started; completion still waits for isStart.
+        // Counts survivors even before the step has started; completion then waits for StartQuest.
         // Uses <= so extra finds past count still finish it.
         if (questType != GlobalManager.QuestType.RescueSurvivor) return;
 

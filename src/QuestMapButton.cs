@@ -31,9 +31,9 @@ public class QuestMapButton : MonoBehaviour
 
             if (isFarm)
             {
-                // The int Random.Range excludes the upper bound, so the last point is never
-                // chosen, and a single-entry array always gives index 0.
-                x = Random.Range(0, questPoint.Length - 1);
+                // The int Random.Range excludes the upper bound, so every point can be chosen,
+                // and a single-entry array always gives index 0.
+                x = Random.Range(0, questPoint.Length);
                 imageIcon.sprite = questPoint[x].imageLevel;
                 curentLevel = questPoint[x].level;
                 return;

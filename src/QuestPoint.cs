@@ -34,7 +34,7 @@ public class QuestPoint : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider coll)
     {
-        if (coll.tag == "Player" && timer < 0.1f)
+        if (coll.tag == "Player" && timer <= 0.1f)
         {
                 NotificationCenter.postNotification("Игрок вошёл в нужную точку", this);
             col.enabled = false;

@@ -104,10 +104,13 @@ public class SupportCanvasWindows : MonoBehaviour
 	{
 		for (int i = 0; i < quests.Length; i++)
 		{
-			// Reads the step at current - 1, so current must be at least 1; only counter-based
-			// quest types are refreshed.
-			MyQuest myQ = quests [i].quest [quests [i].current - 1];
-			if (myQ.questType == GlobalManager.QuestType.KillMobType || myQ.questType == GlobalManager.QuestType.ItemType || myQ.questType == GlobalManager.QuestType.RescueSurvivor)
+			// Reads a running step of the active priority current - 1 (the last one once all are
+			// done), none before the manager has started; only counter-based quest types are refreshed.
+			MyQuest myQ = null;
+			foreach (MyQuest q in quests [i].quest)
+				if (q.priority == quests [i].current - 1 && (myQ == null || myQ.isComplete))
+					myQ = q;
+			if (myQ != null && (myQ.questType == GlobalManager.QuestType.KillMobType || myQ.questType == GlobalManager.QuestType.ItemType || myQ.questType == GlobalManager.QuestType.RescueSurvivor))
 			{
 				texts[i].text = GetText (myQ);
 			}

@@ -22,7 +22,8 @@ public class SupportMessageDialog : MonoBehaviour
 		}
 		text.gameObject.SetActive (true);//Включаем
 		text.text = t;//Присваиваем текст
-		// Each call starts another fade; earlier fades keep running.
+		// Each call stops the earlier fade and starts its own.
+		StopAllCoroutines ();
 		StartCoroutine (FadeText(2f, text));//Растворяем текст
 	}
 

@@ -53,12 +53,16 @@ public class QuestTests
     public void MainQuestGoesPointKillRescueToVictoryAndSideQuestPays()
     {
         Enter(1, "Level1");
-        Play.Do("click GameModeWindow/CloseButton", "wait 0.2");
+        Play.Do("wait 0.1", "click ButtonMap");     // the log opens before the quests have started
+        Assert.True(Program.Find("QuestLogWindow").activeInHierarchy);
+        Play.Do("click QuestLogWindow/CloseButton", "click GameModeWindow/CloseButton", "wait 0.2");
         ArrowToTarget arrow = PlayerClass.instance.arrowToTarget;
         Assert.Equal("PointA", arrow._target.name);
         Assert.Equal("Reach the marked place", Text("QuestLogWindow/Line0").text);
 
+        Play.Find<QuestManager>("MainQuest").quest[1].timer = 60;     // the kills within a minute, on the HUD
         Play.Do("goto Fuel1", "goto Kit", "goto PointA", "goto Survivor");
+        Assert.True(Program.Find("TimerText").activeSelf);
         Assert.False(Program.Find("Survivor").activeSelf);      // he shows up only after the kills
         Assert.Equal("Kill 4 zombies (0/4)", Text("Menu/Message").text);
         Assert.Equal("0/4", Text("CountZombie").text);
@@ -121,6 +125,11 @@ public class QuestTests
         Play.Do("wait 2");
         Assert.False(message.gameObject.activeSelf);
         Assert.Equal(0, message.color.a);
+        LevelController.Instance.smd.SetText("one");
+        Play.Do("wait 1");
+        LevelController.Instance.smd.SetText("two");    // a new message gets its own two seconds
+        Play.Do("wait 1.5");
+        Assert.True(message.gameObject.activeSelf);
         Play.Do("goto Hint");
         Assert.Equal("The gas station is straight ahead.", Text("DialogText").text);
         Play.Do("click DialogButton");
@@ -169,19 +178,31 @@ public class QuestTests
         MyQuest point = go.AddComponent<MyQuest>();
         point.questType = GlobalManager.QuestType.GoToPoint;
         point.questPoint = Play.Find<QuestPoint>("PointA");
+        point.timer = 30;                               // a time limit: reached in time, it is done
         Play.Do("wait 0.2");
         Assert.Equal(new[] { boss, point, rescue }, manager.quest);
 
         Play.Do("goto PointA");
         Assert.True(point.isComplete);
         Assert.Equal(1, manager.current);
+        Program.Find("Survivor").SetActive(true);      // the main quest would show him after its kills
+        Play.Do("goto Fuel2", "goto Survivor");         // found before his step has started
+        Assert.False(rescue.isComplete);
         Kill(boss.mobName[0]);
+        Play.Do("wait 0.1");
         Assert.True(boss.isComplete);
         Assert.Equal(2, manager.current);
-        Program.Find("Survivor").SetActive(true);      // the main quest would show him after its kills
-        Play.Do("goto Fuel2", "goto Survivor");
         Assert.True(rescue.isComplete && manager.questComplete);
         Assert.Equal(25, LevelController.Instance.rewardCoins);
+
+        // A main quest that begins with the rescue points the arrow at the survivor at once.
+        Enter(1, "Level1");
+        MyQuest[] main = Play.Find<QuestManager>("MainQuest").quest;
+        main[0].priority = 2;
+        main[2].priority = 0;
+        Program.Find("Survivor").SetActive(true);
+        Play.Do("click GameModeWindow/CloseButton", "wait 0.2");
+        Assert.NotNull(PlayerClass.instance.arrowToTarget._target.GetComponent<Survivor>());
     }
 
     // Level 2: the held point finishes when its time is up; the named mob's step hides and shows objects and
