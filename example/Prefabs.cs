@@ -92,7 +92,7 @@ public static class Prefabs
     public static readonly (string item, int level, int count)[] market =
     {
         ("Pistol", 0, 1), ("Bat", 0, 1), ("Shotgun", 2, 1), ("Rifle", 3, 1), ("RocketLauncher", 3, 1), ("PlasmaGun", 4, 1),
-        ("Helmet", 0, 1), ("Jacket", 1, 1), ("Pants", 1, 1), ("Boots", 0, 1), ("Bullet", 0, 50), ("FirstAidKit", 0, 1),
+        ("Helmet", 0, 1), ("Jacket", 1, 1), ("Pants", 1, 1), ("Boots", 0, 1), ("Bullet", 0, 50), ("FirstAidKit", 0, 3),
         ("FirstAidKitBig", 2, 1), ("Grenade", 1, 1), ("Drink", 0, 1), ("Defibrillator", 0, 1)
     };
 

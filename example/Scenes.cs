@@ -404,7 +404,7 @@ public static class Scenes
         Prefabs.Drop(Make.Go("Money", null, 2, 0, 3), ItemDropType.Money, 15, null);
         Prefabs.Drop(Make.Go("Gem", null, -2, 0, 3), ItemDropType.Gem, 1, null);
         Prefabs.Drop(Make.Go("Ammo", null, 0, 0, 5), ItemDropType.Bullet, 30, null);
-        Prefabs.Drop(Make.Go("Kit", null, 3, 0, 8), ItemDropType.Item, 1, "FirstAidKit");
+        Prefabs.Drop(Make.Go("Kit", null, 3, 0, 8), ItemDropType.Item, 2, "FirstAidKit");
         Prefabs.Drop(Make.Go("Fuel1", null, 12, 0, 20), ItemDropType.Item, 1, "Fuel");
         Prefabs.Drop(Make.Go("Fuel2", null, -12, 0, 22), ItemDropType.Item, 1, "Fuel");
         GameObject ammoBox = Make.Go("AmmoBox", null, -3, 0, 8);

@@ -118,7 +118,7 @@ public class Inventory : MonoBehaviour
 				if (itemsBodyCell[i].item.category == Category.Body || itemsBodyCell[i].item.category == Category.Foot ||
 					itemsBodyCell[i].item.category == Category.Head || itemsBodyCell[i].item.category == Category.Legs)
 				{
-					playerClass.healthMax += itemsBodyCell[i].item.armor;
+					SetMaxHealth(playerClass.healthMax + itemsBodyCell[i].item.armor);
 				}
 			}
 		}
@@ -132,15 +132,16 @@ public class Inventory : MonoBehaviour
 
 	}//Start ()
 
-	public void LoadPref(string name, Item it)
+	public void LoadPref(string name, ref Item it)
 	{
 		// Expects "prefabName_count"; a missing key gives a one-element array and indexing [1]
 		// throws.
 		string[] characteristicItem = ObscuredPrefs.GetString(name).Split('_');
 
 		go = Resources.Load("Prefabs/" + characteristicItem[0]) as GameObject;
-		// Assigns only the local parameter, so the caller's Item reference is not replaced.
-		it = go.GetComponent<Item>();
+		// The caller gets an inactive copy of the prefab's Item, so the count is not shared.
+		it = Instantiate(go.GetComponent<Item>());
+		it.gameObject.SetActive(false);
 		it.SetCount(int.Parse(characteristicItem[1]));
 
 	}//LoadPref ()
@@ -285,7 +286,8 @@ public class Inventory : MonoBehaviour
 			else if (_itemCell.item.category == Category.LootBox)
 			{
 				// Uses the saved keys, not the cell contents, to count free slots, because the
-				// prize is written straight to prefs.
+				// prize is written straight to prefs; the cells are saved first so the keys match them.
+				SaveChanged();
 				if (GetFreeSlotsCount() <= 0)
 				{
 					LevelController.Instance.ShowNoFreeInventorySlotsWindow(Localization.Get("free_inventory1"));
@@ -482,6 +484,16 @@ public class Inventory : MonoBehaviour
 		// Assumes DropPush already checked activeCell; a direct call with none selected would
 		// throw.
 		ItemCell _itemCell = activeCell.GetComponent<ItemCell>();
+		// Worn clothing takes its armor along, as taking it off does, and the slot shows its empty
+		// picture again.
+		if (_itemCell.category != Category.Item && GlobalManager.IsClothesCategory(_itemCell.item.category))
+		{
+			int tempHP = playerClass.healthMax - _itemCell.item.armor;
+			playerClass.health = Mathf.RoundToInt(playerClass.health * ((float)tempHP / (float)playerClass.healthMax));
+			SetMaxHealth(tempHP);
+			UpdateHealth();
+			_itemCell.imageBGpic.sprite = imagesBG[1 + System.Array.IndexOf(new[] { Category.Body, Category.Foot, Category.Head, Category.Legs }, _itemCell.item.category)];
+		}
 		_itemCell.item = null;
 		_itemCell.imageItem.color = Color.clear;
 

@@ -47,8 +47,8 @@ public class Item : MonoBehaviour
 	public GlobalManager.ItemQuestType itemQuestType;
 	public BulletType bulletType;
 	/// <summary>
-	/// Prefab Items are shared assets loaded through Resources, so SetCount changes the one shared
-	/// instance every cell that loads this prefab sees.
+	/// A carried cell holds its own copy of the prefab's Item, so SetCount there changes that cell's
+	/// count only.
 	/// </summary>
 	int count = 1;                  // Количество вещей (нескладываемых будет браться значение из префаба)
 	

@@ -38,6 +38,8 @@ public class ItemCell : MonoBehaviour
 
 	private Inventory inventory;
 
+	private Item own;//Своя копия предмета ячейки
+
 	void Awake()
 	{
 
@@ -119,9 +121,13 @@ public class ItemCell : MonoBehaviour
 		//Находим weapon или shotgun
 		string[] characteristicItem = ObscuredPrefs.GetString(this.name).Split('_');
 		GameObject go = Resources.Load("Prefabs/" + characteristicItem[0]) as GameObject;
-		// Works on the prefab's own Item, so the count set here is shared with other cells holding
-		// the same prefab.
-		item = go.GetComponent<Item>();
+		// Works on an inactive copy of the prefab's Item, so the count set here is this cell's
+		// alone; the copy from the last load is dropped.
+		if (own != null)
+			Destroy(own.gameObject);
+		own = Instantiate(go.GetComponent<Item>());
+		own.gameObject.SetActive(false);
+		item = own;
 		item.SetCount(int.Parse(characteristicItem[1]));
 		item.name = go.name;
 

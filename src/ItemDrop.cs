@@ -38,8 +38,8 @@ public class ItemDrop : MonoBehaviour
         {
             item = itemPrefab.GetComponent<Item>();
 
-            // Stackable categories always drop a single unit, whatever count was set.
-            if (item != null && GlobalManager.IsStackableCategory(item.category))
+            // Non-stackable categories always drop a single unit, whatever count was set.
+            if (item != null && !GlobalManager.IsStackableCategory(item.category))
             {
                 count = 1;
             }

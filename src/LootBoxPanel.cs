@@ -164,6 +164,8 @@ public class LootBoxPanel : MonoBehaviour {
         //Изображения дающие предмет.
         Image[] gift = _button.GetComponentsInChildren<Image>();
         AddCountOpenBox();
+        // An opened box takes no second tap.
+        _button.interactable = false;
         //Если не выпал подарок.
         if (gifts[int.Parse(_button.name)] == null) {
             gift[1].enabled = false;

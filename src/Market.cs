@@ -277,9 +277,9 @@ public class Market : MonoBehaviour {
                         if (itemsCell[i].item == null)
                         {
                             itemsCell[i].item = activeCell.item;
-                            itemsCell[i].item.SetCount(1);
+                            itemsCell[i].item.SetCount(activeCell.countItem);
                             UpdateMoney(activeCell.item);
-                            ObscuredPrefs.SetString("item" + i, activeCell.item.name + "_" + 1);
+                            ObscuredPrefs.SetString("item" + i, activeCell.item.name + "_" + activeCell.countItem);
                             ObscuredPrefs.Save();
                             itemsCell[i].UpdateCell();
                             break;

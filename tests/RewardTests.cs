@@ -197,6 +197,7 @@ public class RewardTests
         string[] counters = { "Money", "Gem", "Bullet", "Drink", "Defibrillator" };
         int[] before = counters.Select(Pref).ToArray();
         int[] boxes = Enumerable.Range(0, 12).Where(i => gifts[i] != null).ToArray();
+        Play.Do("click Boxes/" + boxes[0]);     // an opened box pays once: a second tap does nothing
         foreach (int box in boxes)
             Play.Do("click Boxes/" + box);
         Assert.Equal("3/3", Text("CountOpenBox"));

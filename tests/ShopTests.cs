@@ -34,7 +34,7 @@ public class ShopTests
     [Fact]
     public void InventoryWearsArmsHealsDropsAndSavesOnClose()
     {
-        Camp("item0=Helmet_1", "item1=FirstAidKit_2", "item2=Pistol_1");
+        Camp("item0=Helmet_1", "item1=FirstAidKit_2", "item2=Pistol_1", "item3=FirstAidKit_3");
         PlayerClass player = PlayerClass.instance;
         Assert.Equal(105, (int)player.healthMax);   // 100 and the Santa hat's 5
         Assert.Equal("105", Text("Menu/HealthText"));
@@ -64,6 +64,7 @@ public class ShopTests
         Assert.Equal("Helmet_1", Save("Head"));
         Assert.Equal("Pistol_1", Save("Weapon"));
         Assert.Equal("FirstAidKit_1", Save("item1"));
+        Assert.Equal("FirstAidKit_3", Save("item3"));    // the other stack of kits keeps its count
         Assert.True(Program.Find("Player/Body/Helmet").activeSelf);
         Assert.False(Program.Find("Player/Body/SantaHat").activeSelf);
         Assert.True(Program.Find("Player/Body/Pistol").activeSelf);
@@ -81,7 +82,7 @@ public class ShopTests
         Play.Do("click BuyButton", "click MarketBullet", "click BuyButton",
             "click MarketFirstAidKit", "click BuyButton", "click BuyButton");
         Assert.Equal("Pistol_1", Save("item0"));
-        Assert.Equal("FirstAidKit_2", Save("item1"));   // stacked
+        Assert.Equal("FirstAidKit_6", Save("item1"));   // two bundles of three, stacked
         Assert.Equal(50, ObscuredPrefs.GetInt("Bullet"));
         Assert.Equal("20", Text("Trade/Money"));
 
@@ -155,6 +156,9 @@ public class ShopTests
         Play.Do("click Inventory/PanelItems/item0", "click UseButton");   // the jacket on: 100 -> 120
         Assert.Equal(72, (int)player.health);
         Assert.Equal("120", Text("Inventory/HealthMax"));
+        Play.Do("click PanelBody/Body", "click DropButton", "click PanelDrop/YesButton");   // the jacket thrown away: 120 -> 100
+        Assert.Equal(60, (int)player.health);
+        Assert.Equal("100", Text("Inventory/HealthMax"));
         Play.Do("click Inventory/ButtonClose");
 
         lc.OnSelectGameMode(new GameObject(((int)GameMode.AtDeath).ToString()));
@@ -194,9 +198,12 @@ public class ShopTests
         Assert.True(Shown("NoFreeSlotsWindow"));
         Assert.Equal("There is no free slot in the inventory.", Text("NoFreeSlotsWindow/Text"));
         Assert.Equal("2", Text("PanelItems/item0/CountBG/Count"));
-        Play.Do("click NoFreeSlotsWindow/CloseButton", "click PanelItems/item5", "click DropButton",
-            "click PanelDrop/YesButton", "click PanelItems/item6", "click DropButton", "click PanelDrop/YesButton");
-        Play.Do("click PanelBody/Head", "click UseButton");   // the hat goes to item5, not saved yet
+        Play.Do("click NoFreeSlotsWindow/CloseButton", "click PanelItems/item5", "click DropButton", "click PanelDrop/YesButton");
+        Play.Do("click PanelBody/Head", "click UseButton");   // the hat takes item5, not saved yet: no slot is left
+        Play.Do("click Inventory/PanelItems/item0", "click UseButton");
+        Assert.True(Shown("NoFreeSlotsWindow"));
+        Assert.Equal("2", Text("PanelItems/item0/CountBG/Count"));
+        Play.Do("click NoFreeSlotsWindow/CloseButton", "click PanelItems/item6", "click DropButton", "click PanelDrop/YesButton");
 
         Play.Do("click Inventory/PanelItems/item0");
         int seed = 0;

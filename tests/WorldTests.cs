@@ -121,7 +121,7 @@ public class WorldTests
         Assert.Equal(30 + 50, ObscuredPrefs.GetInt("Bullet"));
         Assert.Equal("80", p.GetPlayerShoot().bulletText.text);
         Assert.Null(Object.FindObjectOfType<BoxBullet>());
-        Assert.Equal("FirstAidKit_1", ObscuredPrefs.GetString("item0"));
+        Assert.Equal("FirstAidKit_2", ObscuredPrefs.GetString("item0"));    // the kit drop holds two
         Assert.Equal("Grenade_3", ObscuredPrefs.GetString("item1"));
         Assert.Equal("3", p.GetPlayerShoot().countGrenade.text);
         Assert.False(ObscuredPrefs.HasKey("item2"));     // the fuel goes to the quest only
