@@ -60,7 +60,7 @@ public class Boxes : MonoBehaviour
         {
             if (itemPrefab != null)
             {
-                GameObject item = Instantiate(itemPrefab, transform.position, Quaternion.identity);
+                Instantiate(itemPrefab, transform.position, Quaternion.identity);
             }
 
             if (zombie == null)
@@ -80,7 +80,7 @@ public class Boxes : MonoBehaviour
                     if(UnityEngine.Random.Range(0, 100) < 20)
                     {
                         LevelController.Instance.ZombieBoxesBonusLimit++;
-                        GameObject i = Instantiate(LevelController.Instance.lootBoxPrefab, transform.position, Quaternion.identity);
+                        Instantiate(LevelController.Instance.lootBoxPrefab, transform.position, Quaternion.identity);
                     } 
                 }
                 else
@@ -101,7 +101,7 @@ public class Boxes : MonoBehaviour
                             if (itemsMass[i].item != null)
                             {
                                 LevelController.Instance.ZombieBoxesBonusLimit++;
-                                GameObject item = Instantiate(itemsMass[i].item, transform.position, Quaternion.identity);
+                                Instantiate(itemsMass[i].item, transform.position, Quaternion.identity);
                             }
 
                             if (zombie == null)

@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
 		// per install.
 		if(ObscuredPrefs.GetBool("InitDefault"))
 		{
-			levelNumber = (ObscuredInt)ObscuredPrefs.GetInt("Progress");
+			levelNumber = ObscuredPrefs.GetInt("Progress");
 			return;
 		}
 		ObscuredPrefs.SetBool("InitDefault", true);
@@ -265,19 +265,19 @@ public class GameManager : MonoBehaviour
 		DateTime epochStart = new DateTime(1970, 1, 1);
 		TimeSpan timeSpan = DateTime.Now - epochStart;
 		
-		ObscuredDouble nowInSeconds = (ObscuredDouble)timeSpan.TotalSeconds;
-		ObscuredDouble loadedValue = (ObscuredDouble)ObscuredPrefs.GetDouble("EnergyRecoveryTime");
+		ObscuredDouble nowInSeconds = timeSpan.TotalSeconds;
+		ObscuredDouble loadedValue = ObscuredPrefs.GetDouble("EnergyRecoveryTime");
 		
 		// Zero means no stored timestamp yet, so the clock starts now and nothing is granted.
 		if(loadedValue == 0)
 		{
 			loadedValue = nowInSeconds;
-			ObscuredPrefs.SetDouble("EnergyRecoveryTime", (double)nowInSeconds);
+			ObscuredPrefs.SetDouble("EnergyRecoveryTime", nowInSeconds);
 			ObscuredPrefs.Save();
 		}
 		
-		ObscuredInt energyValue = (ObscuredInt)ObscuredPrefs.GetInt("Energy");
-		ObscuredDouble param = (ObscuredDouble)((double)(nowInSeconds - loadedValue));
+		ObscuredInt energyValue = ObscuredPrefs.GetInt("Energy");
+		ObscuredDouble param = nowInSeconds - loadedValue;
 		
 		if(param >= recoveryRateInSeconds)
 		{
@@ -287,10 +287,10 @@ public class GameManager : MonoBehaviour
 			{
 				// Truncates to whole periods; the leftover part of a period is lost because the
 				// stored time jumps to now.
-				ObscuredInt count = (ObscuredInt)(int)(double)(param = (ObscuredDouble)((double)param / (double)recoveryRateInSeconds));
+				ObscuredInt count = (int)(param / recoveryRateInSeconds);
 				AddEnergy(count);
 			}
-			ObscuredPrefs.SetDouble("EnergyRecoveryTime", (double)nowInSeconds);
+			ObscuredPrefs.SetDouble("EnergyRecoveryTime", nowInSeconds);
 			ObscuredPrefs.Save();
 		}
 	}
@@ -309,18 +309,14 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void AddEnergy(ObscuredInt value)
 	{
-		DateTime epochStart = new DateTime(1970, 1, 1);
-		TimeSpan timeSpan = DateTime.Now - epochStart;
-		
-		ObscuredDouble nowInSeconds = (ObscuredDouble)timeSpan.TotalSeconds;
-		ObscuredInt loadedValue = (ObscuredInt)ObscuredPrefs.GetInt("Energy");
+		ObscuredInt loadedValue = ObscuredPrefs.GetInt("Energy");
 
-		ObscuredInt param = (ObscuredInt)(loadedValue + value);
+		ObscuredInt param = loadedValue + value;
 		if(param > MAXIMUM_ENERGY)
 		{
 			param = MAXIMUM_ENERGY;
 		}
-		ObscuredPrefs.SetInt("Energy", (int)param);
+		ObscuredPrefs.SetInt("Energy", param);
 		ObscuredPrefs.Save();
 
 	}
@@ -389,12 +385,12 @@ public class GameManager : MonoBehaviour
 			Analytics.FlushEvents();
 
 			//Notif
-			ObscuredInt energyValue = (ObscuredInt)ObscuredPrefs.GetInt("Energy");
+			ObscuredInt energyValue = ObscuredPrefs.GetInt("Energy");
 			if(energyValue < 20)
 			{
 				// Time until energy reaches 20 plus one minute; for example 5 energy gives 15 *
 				// 300 + 60 = 4560 seconds.
-				long seconds = (20 - (int)energyValue) * (long)((double)recoveryRateInSeconds);
+				long seconds = (20 - energyValue) * (long)recoveryRateInSeconds;
 				// Every branch uses id 1000, so each exit replaces the previous reminder.
 				LocalNotificationsManager.SendNotification(1000, seconds+60, Localization.Get("energy_up_local_notif1_title"), Localization.Get("energy_up_local_notif1"), Localization.Get("energy_up_local_notif1"));
 			}
@@ -402,7 +398,7 @@ public class GameManager : MonoBehaviour
 			{
 				// Counts toward 90, not 50; for example 30 energy gives 60 * 300 + 60 = 18060
 				// seconds.
-				long seconds = (90 - (int)energyValue) * (long)((double)recoveryRateInSeconds);
+				long seconds = (90 - energyValue) * (long)recoveryRateInSeconds;
 				LocalNotificationsManager.SendNotification(1000, seconds+60, Localization.Get("energy_up_local_notif2_title"), Localization.Get("energy_up_local_notif2"), Localization.Get("energy_up_local_notif2"));
 			}
 			else
@@ -415,7 +411,7 @@ public class GameManager : MonoBehaviour
 	
 	public void SetPlayerProgress(int progress)
 	{
-		Instance.levelNumber = (ObscuredInt)progress;
+		Instance.levelNumber = progress;
 		ObscuredPrefs.SetInt("Progress", Instance.levelNumber);
 		ObscuredPrefs.Save();
 	}

@@ -775,8 +775,8 @@ public class LevelController : MonoBehaviour
             if (gameMode != GameMode.None) {
                 GameModeData gameModeData = GameModeData.GetGameModeByType(gameMode);
                 if (gameModeData != null) {
-                    rewardCoins += (int)gameModeData.moneyReward;
-                    rewardGems += (int)gameModeData.gemReward;
+                    rewardCoins += gameModeData.moneyReward;
+                    rewardGems += gameModeData.gemReward;
                 }
             }
 
@@ -1033,7 +1033,7 @@ public class LevelController : MonoBehaviour
             {
                 if (_mobsPrefab.nameMob == _mobType)
                 {
-                    GameObject _obj = Instantiate(_mobsPrefab.gameObject) as GameObject;
+                    GameObject _obj = Instantiate(_mobsPrefab.gameObject);
                     obj = _obj.GetComponent<ZombieMover>();
                     poolList[_mobType.ToString()].Add(obj);
                     return obj;
@@ -1131,11 +1131,10 @@ public class LevelController : MonoBehaviour
             // Every registered mob type is pre-filled with 70 inactive instances.
             for (int i = 0; i < 70; i++)
             {
-                GameObject _obj = Instantiate(ob.gameObject) as GameObject;
+                GameObject _obj = Instantiate(ob.gameObject);
                 _obj.SetActive(false);
                 _obj.transform.parent = PoolParent.transform;
-                System.Collections.ArrayList _objList = (System.Collections.ArrayList)poolList[_mobsName];
-                _objList.Add(_obj.GetComponent<ZombieMover>());
+                poolList[_mobsName].Add(_obj.GetComponent<ZombieMover>());
             }
         }
     }
@@ -1162,7 +1161,7 @@ public class LevelController : MonoBehaviour
             {
                 if (_effect != null)
                 {
-                    GameObject _go = Instantiate(_effect) as GameObject;
+                    GameObject _go = Instantiate(_effect);
                     _go.transform.parent = PoolParent.transform;
                     _go.SetActive(false);
                     effectPool.Add(_go);
@@ -1462,7 +1461,7 @@ public class LevelController : MonoBehaviour
         GameManager.Instance.AddEnergy(15);
         // The day is stored with every video reward so the next day's check can detect the
         // rollover.
-        ObscuredPrefs.SetInt("EnergyVideoRewardTimeInDays", (int)GetCurrentDayFromFirst());
+        ObscuredPrefs.SetInt("EnergyVideoRewardTimeInDays", GetCurrentDayFromFirst());
         ObscuredPrefs.SetInt("EnergyVideoRewardCount", ObscuredPrefs.GetInt("EnergyVideoRewardCount") + 1);
         ObscuredPrefs.Save();
         UpdateEnergyBar(energyBar, energyText);
@@ -1807,7 +1806,7 @@ public class LevelController : MonoBehaviour
                     float x = triggers[i].transform.position.x;
                     float y = PlayerClass.instance.bodyTrans.position.y + 0.2f;
                     float z = triggers[i].transform.position.z;
-                    GameObject mine = Instantiate(minePrefab, new Vector3(x + UnityEngine.Random.Range(-30f, 30f), y, z + UnityEngine.Random.Range(-30f, 30f)), Quaternion.Euler(-90, 0, 0));                    
+                    Instantiate(minePrefab, new Vector3(x + UnityEngine.Random.Range(-30f, 30f), y, z + UnityEngine.Random.Range(-30f, 30f)), Quaternion.Euler(-90, 0, 0));                    
                 }                
             }            
         }        

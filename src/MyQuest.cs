@@ -240,7 +240,7 @@ public class MyQuest : MonoBehaviour
                     // The sender is assumed to be an ItemDrop; a different payload would give null
                     // here and throw on itemPrefab.
                     ItemDrop ide = obj as ItemDrop;
-                    Item item = new Item();
+                    Item item;
 
                     if (ide.itemPrefab != null)
                     {

@@ -6,7 +6,7 @@ public class ObjectByLevel : MonoBehaviour
 
     private void Start()
     {
-        if (startLevelNumber > (int)GameManager.Instance.levelNumber)
+        if (startLevelNumber > GameManager.Instance.levelNumber)
         {
             gameObject.SetActive(false);
         }

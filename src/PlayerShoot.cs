@@ -176,7 +176,7 @@ public class PlayerShoot : MonoBehaviour
 		else
 		{
 			GameManager.Instance.PlaySound(_player.GetAudioSource(), LevelController.Instance.sndMeleeHit);
-			LevelController.Instance.MakeMeleeHit((int)GlobalManager.PUNCH_DAMAGE, _playerMove.BodyTrans, 2f, gameObject);	
+			LevelController.Instance.MakeMeleeHit(GlobalManager.PUNCH_DAMAGE, _playerMove.BodyTrans, 2f, gameObject);	
 		}
     }
 
@@ -186,9 +186,7 @@ public class PlayerShoot : MonoBehaviour
     /// </summary>
     void ScanNearMob()
     {
-        RaycastHit[] hits = new RaycastHit[0];
-
-        hits = Physics.SphereCastAll(_selfTrans.position, currentWeapon == null || currentWeapon.item.bulletType == Item.BulletType.Melee ? 1f : 2f, _selfTrans.up, 2f, ~0, QueryTriggerInteraction.Ignore);
+        RaycastHit[] hits = Physics.SphereCastAll(_selfTrans.position, currentWeapon == null || currentWeapon.item.bulletType == Item.BulletType.Melee ? 1f : 2f, _selfTrans.up, 2f, ~0, QueryTriggerInteraction.Ignore);
         // With no live target, the first hit tagged as a mob becomes the target.
         if (_targetNearMob == null || !_targetNearMob.gameObject.activeSelf)
         {
@@ -351,7 +349,7 @@ public class PlayerShoot : MonoBehaviour
 			}
 		}
 		
-		GameObject newGrenade = (GameObject)Instantiate(grenadePrefab);		
+		GameObject newGrenade = Instantiate(grenadePrefab);		
 		newGrenade.transform.position = pointThrowGrenade.position;
 		newGrenade.GetComponent<Grenade>().ActivateGrenade(scanerObject._mobTarget);	
 		

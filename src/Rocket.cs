@@ -31,7 +31,7 @@ public class Rocket : Bullet
         gameObject.SetActive(false);
 
         // Set up the explosion image
-        ParticleSystem clone = (ParticleSystem)Instantiate(explosion);
+        ParticleSystem clone = Instantiate(explosion);
         // The explosion field is replaced by its own clone so each pooled rocket plays its own
         // effect.
         explosion = clone.GetComponent<ParticleSystem>();

@@ -115,7 +115,7 @@ public class Tutorial : MonoBehaviour {
             startPos = _mainCamera.transform.position;
             StartCoroutine("Scene9");
             // Sets health to half of max, for example 100 becomes 50, with integer division.
-            _player.health = (ObscuredInt)((int)_player.healthMax / 2);
+            _player.health = _player.healthMax / 2;
             _player.UpdateHealthBar();
             // Reverses the 10000 offset from Start to show the bar again.
             HPBar.rectTransform.position = new Vector3(HPBar.rectTransform.position.x, HPBar.rectTransform.position.y - 10000, HPBar.rectTransform.position.z);

@@ -57,7 +57,7 @@ public class Weapon : MonoBehaviour
 
         if (muzzleEffect != null)
         {
-            muzzleEffect = (GameObject)Instantiate(muzzleEffect);
+            muzzleEffect = Instantiate(muzzleEffect);
             muzzleEffect.SetActive(false);
             muzzleEffect.transform.SetParent(muzzlePos);
             muzzleEffect.transform.localPosition = Vector3.zero;

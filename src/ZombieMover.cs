@@ -159,7 +159,7 @@ public class ZombieMover : MonoBehaviour
 
         // Mobs meant for a later level are switched off at load. This runs before Start, so
         // Start's registration and coroutines do not run until the mob is activated.
-        if (startLevelNumber > (int)GameManager.Instance.levelNumber)
+        if (startLevelNumber > GameManager.Instance.levelNumber)
         {
             gameObject.SetActive(false);
         }
