@@ -28,11 +28,11 @@ public class AdNetworkControl : MonoBehaviour
     /// </summary>
     public void ShowAdBetweenLevels()
     {
-        Dictionary<string, object> params_1 = new Dictionary<string, object>();
+        Dictionary<string, object> analyticsData = new Dictionary<string, object>();
         // The default fields are added before sending, so every ad event carries the same base
         // data as other events.
-        GameManager.Instance.AddDefaultAnalytics(params_1);
-        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_BETWEEN_LEVELS_ADS_VIDEO", params_1);
+        GameManager.Instance.AddDefaultAnalytics(analyticsData);
+        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_BETWEEN_LEVELS_ADS_VIDEO", analyticsData);
 
         try
         {
@@ -81,10 +81,10 @@ public class AdNetworkControl : MonoBehaviour
     /// </summary>
     public void ShowRewardVideo(bool resurrection)
     {
-        Dictionary<string, object> params_1 = new Dictionary<string, object>();
-        params_1.Add("Resurrection", resurrection);
-        GameManager.Instance.AddDefaultAnalytics(params_1);
-        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_REWARD_ADS_VIDEO", params_1);
+        Dictionary<string, object> analyticsData = new Dictionary<string, object>();
+        analyticsData.Add("Resurrection", resurrection);
+        GameManager.Instance.AddDefaultAnalytics(analyticsData);
+        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_REWARD_ADS_VIDEO", analyticsData);
 
         try
         {
@@ -156,9 +156,9 @@ public class AdNetworkControl : MonoBehaviour
     /// </summary>
     public void ShowDoubleRewardVideo()
     {
-        Dictionary<string, object> params_1 = new Dictionary<string, object>();
-        GameManager.Instance.AddDefaultAnalytics(params_1);
-        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_DOUBLE_REWARD_ADS_VIDEO", params_1);
+        Dictionary<string, object> analyticsData = new Dictionary<string, object>();
+        GameManager.Instance.AddDefaultAnalytics(analyticsData);
+        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_DOUBLE_REWARD_ADS_VIDEO", analyticsData);
 
         try
         {
@@ -202,9 +202,9 @@ public class AdNetworkControl : MonoBehaviour
     /// </summary>
     public void ShowOneMoreLootBoxVideo()
     {
-        Dictionary<string, object> params_1 = new Dictionary<string, object>();
-        GameManager.Instance.AddDefaultAnalytics(params_1);
-        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_ONE_MORE_LOOTBOX_ADS_VIDEO", params_1);
+        Dictionary<string, object> analyticsData = new Dictionary<string, object>();
+        GameManager.Instance.AddDefaultAnalytics(analyticsData);
+        GameManager.Instance.SendCustomAnalyticsEvent("SHOW_ONE_MORE_LOOTBOX_ADS_VIDEO", analyticsData);
 
         try
         {

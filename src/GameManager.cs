@@ -277,9 +277,9 @@ public class GameManager : MonoBehaviour
 		}
 		
 		ObscuredInt energyValue = ObscuredPrefs.GetInt("Energy");
-		ObscuredDouble param = nowInSeconds - loadedValue;
+		ObscuredDouble elapsedSeconds = nowInSeconds - loadedValue;
 		
-		if(param >= recoveryRateInSeconds)
+		if(elapsedSeconds >= recoveryRateInSeconds)
 		{
 			// The timestamp is reset even when energy is full, so time spent at full never banks
 			// energy.
@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour
 			{
 				// Truncates to whole periods; the leftover part of a period is lost because the
 				// stored time jumps to now.
-				ObscuredInt count = (int)(param / recoveryRateInSeconds);
+				ObscuredInt count = (int)(elapsedSeconds / recoveryRateInSeconds);
 				AddEnergy(count);
 			}
 			ObscuredPrefs.SetDouble("EnergyRecoveryTime", nowInSeconds);
@@ -311,12 +311,12 @@ public class GameManager : MonoBehaviour
 	{
 		ObscuredInt loadedValue = ObscuredPrefs.GetInt("Energy");
 
-		ObscuredInt param = loadedValue + value;
-		if(param > MAXIMUM_ENERGY)
+		ObscuredInt newEnergy = loadedValue + value;
+		if(newEnergy > MAXIMUM_ENERGY)
 		{
-			param = MAXIMUM_ENERGY;
+			newEnergy = MAXIMUM_ENERGY;
 		}
-		ObscuredPrefs.SetInt("Energy", param);
+		ObscuredPrefs.SetInt("Energy", newEnergy);
 		ObscuredPrefs.Save();
 
 	}

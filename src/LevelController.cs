@@ -1045,18 +1045,18 @@ public class LevelController : MonoBehaviour
         return obj;
     }
 
-    public void PoolDestroyMob(GameObject _mobType)
+    public void PoolDestroyMob(GameObject _mob)
     {
         // Mobs of a known type go back to their list, deactivated for reuse. Mobs of any other
         // type are destroyed.
-        if (poolList.ContainsKey(_mobType.GetComponent<ZombieMover>().nameMob.ToString()))
+        if (poolList.ContainsKey(_mob.GetComponent<ZombieMover>().nameMob.ToString()))
         {
-            poolList[_mobType.GetComponent<ZombieMover>().nameMob.ToString()].Add(_mobType.GetComponent<ZombieMover>());
-            _mobType.SetActive(false);
+            poolList[_mob.GetComponent<ZombieMover>().nameMob.ToString()].Add(_mob.GetComponent<ZombieMover>());
+            _mob.SetActive(false);
         }
         else
         {
-            Destroy(_mobType);
+            Destroy(_mob);
         }
 
         countMob--;
@@ -1404,13 +1404,13 @@ public class LevelController : MonoBehaviour
         // The number of farm points shown follows the level number, capped at 4. Levels below 2
         // show none; otherwise level minus one points are revealed. For example, level 3 shows 2
         // and levels 5 and up show 3.
-        int rand = (int)GameManager.Instance.levelNumber;
-        if (rand < 2)
+        int level = GameManager.Instance.levelNumber;
+        if (level < 2)
         {
             return;
         }
-        else if (rand > 4) {
-            rand = 4;
+        else if (level > 4) {
+            level = 4;
         }
 
         while (true)
@@ -1426,7 +1426,7 @@ public class LevelController : MonoBehaviour
                     count++;
                 }
 
-                if (count == rand - 1)
+                if (count == level - 1)
                 {
                     return;
                 }
@@ -1472,10 +1472,9 @@ public class LevelController : MonoBehaviour
     /// daily video limit.
     /// </summary>
     public ObscuredInt GetCurrentDayFromFirst() {
-        DateTime currentTime = new DateTime(1970, 1, 1);
-        var TotalDays = DateTime.Now - currentTime;
-        ObscuredInt item = (int)TotalDays.TotalDays;
-        return item;
+        DateTime epochStart = new DateTime(1970, 1, 1);
+        TimeSpan timeSpan = DateTime.Now - epochStart;
+        return (int)timeSpan.TotalDays;
     }
 
     public void GetDoubleRewardForVideo()

@@ -487,16 +487,15 @@ public class ZombieMover : MonoBehaviour
                 {
                     Transform _playerTransform = PlayerClass.instance.selfTransform;
                     Vector3 _playerPosition = _playerTransform.position;
-                    // This holds the plain distance, not a squared one. The thresholds 2, 10 and 7
-                    // below are in world units.
-                    float _sqrDist = Vector3.Distance(_playerPosition, _selfTrans.position);
-                    if (_sqrDist > 2)
+                    // The thresholds 2, 10 and 7 below are in world units.
+                    float _playerDistance = Vector3.Distance(_playerPosition, _selfTrans.position);
+                    if (_playerDistance > 2)
                     {
                         if (updatePlayerPositionTime < Time.time)
                         {
                             // Near mobs repath every 0.5 s. Far ones wait a random 0.5 to 1.5 s,
                             // so a group does not repath all on the same frame.
-                            updatePlayerPositionTime = Time.time + ((_sqrDist < 10) ? 0.5f : Random.Range(0.5f, 1.5f));
+                            updatePlayerPositionTime = Time.time + ((_playerDistance < 10) ? 0.5f : Random.Range(0.5f, 1.5f));
 
                             float _abstractTargetDistance = 7f;
                             Vector3 _playerDirection = PlayerClass.instance.GetPlayerMove().GetMoveDir();
@@ -512,11 +511,11 @@ public class ZombieMover : MonoBehaviour
                             {
                                 _nav.SetDestination(_playerPosition);
                             }
-                            else if (_sqrDist < _abstractTargetDistance)
+                            else if (_playerDistance < _abstractTargetDistance)
                             {
                                 // When closer than 7 units, the mob leads the player only by its
                                 // own distance. A mob 4 units away aims 4 units ahead.
-                                _abstractTargetPosition = _playerPosition + _playerDirection * _sqrDist;
+                                _abstractTargetPosition = _playerPosition + _playerDirection * _playerDistance;
 
                                 float distance = Vector3.Distance(_abstractTargetPosition, _selfTrans.position);
 
