@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour
 		ObscuredPrefs.SetInt("Bullet", 0);
 		ObscuredPrefs.SetInt("Defibrillator", 1);
 		ObscuredPrefs.SetInt("Drink", 1);
-		ObscuredPrefs.SetInt("Energy", 100);
+		ObscuredPrefs.SetInt("Energy", MAXIMUM_ENERGY);
 
 		ObscuredPrefs.DeleteKey("Nickname");
 		ObscuredPrefs.SetULong("Experience", 0);			
@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour
 		{
 			// The timestamp is reset even when energy is full, so time spent at full never banks
 			// energy.
-			if(energyValue < 100)
+			if(energyValue < MAXIMUM_ENERGY)
 			{
 				// Truncates to whole periods; the leftover part of a period is lost because the
 				// stored time jumps to now.

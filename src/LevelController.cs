@@ -979,8 +979,8 @@ public class LevelController : MonoBehaviour
         {
             drink--;
             ObscuredPrefs.SetInt("Drink", drink);
-            // An energy drink refills energy to the full 100, not by a fixed amount.
-            ObscuredPrefs.SetInt("Energy", 100);
+            // An energy drink refills energy to the full maximum, not by a fixed amount.
+            ObscuredPrefs.SetInt("Energy", GameManager.MAXIMUM_ENERGY);
             ObscuredPrefs.Save();
             OffEnergyMissing();            
             GameManager.Instance.PlaySound(audioSrc, UISounds[9]);
@@ -995,8 +995,8 @@ public class LevelController : MonoBehaviour
 
     public void UpdateEnergyBar(Image bar, Text text)
     {
-        // The energy bar assumes a maximum of 100. For example, 45 energy fills the bar to 0.45.
-        bar.fillAmount = ObscuredPrefs.GetInt("Energy") / 100.0f;
+        // The bar is full at the maximum energy, 100. For example, 45 energy fills the bar to 0.45.
+        bar.fillAmount = ObscuredPrefs.GetInt("Energy") / (float)GameManager.MAXIMUM_ENERGY;
         text.text = ObscuredPrefs.GetInt("Energy").ToString();
     }
 

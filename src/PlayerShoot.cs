@@ -126,7 +126,7 @@ public class PlayerShoot : MonoBehaviour
 
 		if (currentWeapon == null)
 		{
-			animator.SetInteger("ActionId", 9);
+			animator.SetInteger("ActionId", (int)GlobalManager.AnimActionId.Punch);
 		}
 		else
 		{
