@@ -10,7 +10,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class BarrelExplosive : MonoBehaviour
 {
-    [HeaderAttribute("Основные натройки")]
+    [Header("Основные натройки")]
     public int health = 100;
     public int damage = 10;
     public float radius = 10f;
