@@ -78,7 +78,7 @@ public class CombatTests
     static string Hud(string name) { return Play.Find<Text>("Menu/" + name).text; }
 
     [Fact]
-    public void Job5_StickAndKeysWalkTheCameraFollowsAndADialogLocksInput()
+    public void StickAndKeysWalkTheCameraFollowsAndADialogLocksInput()
     {
         Launch(null, 0, false);
         Transform player = PlayerClass.instance.transform, cam = Camera.main.transform;
@@ -101,7 +101,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job6_PistolShotsHitSpendSavedAmmoThenTheEmptyGunClicks()
+    public void PistolShotsHitSpendSavedAmmoThenTheEmptyGunClicks()
     {
         PlayerShoot shoot = Launch("Pistol", 2, true);
         ZombieMover zombie = Play.Find<ZombieMover>("Wanderer");
@@ -125,7 +125,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job7_ARocketFromThePoolBlastsSeveralZombies()
+    public void ARocketFromThePoolBlastsSeveralZombies()
     {
         Launch("RocketLauncher", 2, true);
         ZombieMover[] mobs = Mobs(true, -0.8f, 6, 0, 6, 0.8f, 6);
@@ -140,7 +140,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job8_BatSwingAndBareHandKickHitAndMovementComesBack()
+    public void BatSwingAndBareHandKickHitAndMovementComesBack()
     {
         Launch("Bat", 0, true);
         Transform player = PlayerClass.instance.transform;
@@ -161,7 +161,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void Job9_GrenadesFromTheBagFlyToTheZombiesAndBlast()
+    public void GrenadesFromTheBagFlyToTheZombiesAndBlast()
     {
         Launch(null, 0, true, "Grenade_2", "FirstAidKit_2");
         Assert.Equal("2", Hud("ButtonGrenade/CountGrenade"));

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Game modes (job 21), the tutorials (24), localized texts (26) and the small parts (27).
+// Game modes, the tutorials, localized texts and the small parts.
 public class ModeTests
 {
     static bool Near(Vector3 a, Vector3 b) { return Vector3.Distance(a, b) < 0.05f; }

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Start and loading, quests, quest givers and dialogs, the map (jobs 1, 18, 19, 20).
+// Start and loading, quests, quest givers and dialogs, the map.
 public class QuestTests
 {
     // A saved game at that progress, playing the scene.
